@@ -6,7 +6,6 @@ using SmartLocalization;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Assets.SimpleAndroidNotifications;
-using Stores;
 
 public partial class GameManager : MonoBehaviour {
     // Use this for initialization

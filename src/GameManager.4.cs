@@ -1,4 +1,3 @@
-using AssemblyCSharp;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -162,7 +162,7 @@ public partial class GameManager : MonoBehaviour
 		float itemsModifier = 0f;
 		for (int i = 0; i < ownedItems.Length; i++)
 		{
-			if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.TravelSpeed)
+			if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.CaravanSpeed)
 				itemsModifier += ownedItems[i].GetModifier();
 		}
 		string stringToShow = string.Empty;

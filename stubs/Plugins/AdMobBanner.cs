@@ -1,0 +1,18 @@
+// Stand-in for the AdMob banner-ad component (an ad service): no banner is fetched; ShowBanner counts
+// as a banner that has loaded.
+using UnityEngine;
+
+public class AdMobBanner : MonoBehaviour
+{
+    public static AdMobBanner instance;
+
+    public bool bannerLoaded { get; private set; }
+
+    public bool bannerVisible { get; private set; }
+
+    void Awake() { instance = this; }
+
+    public void ShowBanner() { bannerLoaded = bannerVisible = true; }
+
+    public void HideBanner() { bannerVisible = false; }
+}
