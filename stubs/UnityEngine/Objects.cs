@@ -119,6 +119,15 @@ namespace UnityEngine
             return found != null ? found : GetComponent<T>();
         }
 
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+
+        /// <summary>Calls the named method (private too) on every script of this object.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+                Engine.Send(script, methodName, value);
+        }
+
         public T[] GetComponentsInChildren<T>()
         {
             return Walk(this).SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
