@@ -35,11 +35,11 @@ public static class Program
             Console.WriteLine(Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)));
         }
         if (!Engine.quitRequested)
-            Application.Quit();
+            Quit();
         return exceptions == 0 ? 0 : 1;
     }
 
-    static string Run(string[] words)
+    public static string Run(string[] words)
     {
         string[] args = words.Skip(1).ToArray();
         switch (words[0])
@@ -63,11 +63,18 @@ public static class Program
                 Engine.LoadScene(args[0]);
                 return "loaded " + args[0];
             case "quit":
-                Application.Quit();
+                Quit();
                 return "saved and quit";
             default:
                 return Press(words[0], args);
         }
+    }
+
+    /// <summary>Closing the app sends it to the background first, as a phone does, then quits.</summary>
+    static void Quit()
+    {
+        Engine.Broadcast("OnApplicationPause", true);
+        Application.Quit();
     }
 
     static string Press(string target, string[] args)
@@ -120,7 +127,7 @@ public static class Program
     }
 
     /// <summary>By name, or by the end of its path ("Accident01/Second"); active objects first.</summary>
-    static GameObject FindObject(string name)
+    public static GameObject FindObject(string name)
     {
         return Engine.AllObjects().OrderByDescending(g => g.activeInHierarchy)
             .FirstOrDefault(g => ("/" + PathOf(g)).EndsWith("/" + name));
@@ -131,13 +138,17 @@ public static class Program
         return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
-    static string Screen()
+    public static string Screen()
     {
         var lines = new List<string>();
         foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy))
         {
+            if (Scenes.switchedOff.Contains(go))
+                lines.Add(PathOf(go) + ": (open)");
+            foreach (Button b in go.GetComponents<Button>().Where(b => !b.interactable))
+                lines.Add(PathOf(go) + ": (button off)");
             foreach (Text t in go.GetComponents<Text>().Where(t => t.enabled && t.text.Length > 0))
-                lines.Add(PathOf(go) + ": " + t.text);
+                lines.Add(PathOf(go) + ": " + t.text + (t.color == Color.white ? "" : " " + t.color));
             foreach (Image i in go.GetComponents<Image>().Where(i => i.enabled && (i.sprite != null || i.color != Color.white)))
                 lines.Add(PathOf(go) + ": [" + (i.sprite != null ? i.sprite.name : "") + "] " + i.color);
             foreach (AudioSource a in go.GetComponents<AudioSource>().Where(a => a.isPlaying))

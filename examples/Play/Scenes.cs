@@ -1,6 +1,7 @@
 // The scenes' objects that the scripts cannot make themselves: what they find by tag, position, array
 // or event, and what a real scene has switched off. Everything else a script looks up by name is made
 // by the engine stand-in when first looked up.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -25,10 +26,15 @@ public static class Scenes
         Engine.RegisterScene("title", 7, Title);
     }
 
+    /// <summary>The panels, popups and pages a real scene has switched off, for the player's screen.</summary>
+    public static readonly HashSet<GameObject> switchedOff = new HashSet<GameObject>();
+
     static GameObject Make(Transform parent, string path, bool active = true)
     {
         GameObject go = parent.Find(path).gameObject;
         go.SetActive(active);
+        if (!active)
+            switchedOff.Add(go);
         return go;
     }
 

@@ -13,7 +13,20 @@ namespace UnityEngine
 
         public AudioSource() { sources.Add(this); }
 
-        public AudioClip clip { get; set; }
+        AudioClip current;
+
+        /// <summary>A different clip stops what was playing.</summary>
+        public AudioClip clip
+        {
+            get { return current; }
+            set
+            {
+                if (value != current)
+                    Stop();
+                current = value;
+            }
+        }
+
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;

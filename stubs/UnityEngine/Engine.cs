@@ -256,7 +256,18 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
         static MethodInfo Method(Type type, string name, int parameters)
+        {
+            string key = type.FullName + "." + name + "/" + parameters;
+            MethodInfo cached;
+            if (!methods.TryGetValue(key, out cached))
+                methods[key] = cached = FindMethod(type, name, parameters);
+            return cached;
+        }
+
+        static MethodInfo FindMethod(Type type, string name, int parameters)
         {
             for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
