@@ -363,7 +363,7 @@ public partial class GameManager : MonoBehaviour
             print(accidents[i]);
         }
         // One day passes per started unit of distance: 2.3 rounds up to 3, giving a step of 0.333
-        // and change points at 0, 0.333 and 0.667.
+        // and change points at 0.333, 0.667 and 1.
         dateStep = 1 / Mathf.Ceil(travellingDistance); // Dias que suman, 2 km será 2.
         // The flags array has one entry per change point, so each day is counted once.
         dayChangeFlags = new bool[Mathf.CeilToInt(travellingDistance)];
@@ -371,7 +371,7 @@ public partial class GameManager : MonoBehaviour
 
         for (int i = 0, j = 1; i < dayChangeFlags.Length; i++, j++)
         {
-            dayChangePoints[i] = i * dateStep;
+            dayChangePoints[i] = j * dateStep;
         }
     }
 

@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -75,5 +76,63 @@ public abstract class GameTest : IDisposable
         StartGame().LoadIsland(island);
         Run(0.1f);
         return Script<GameManager>();
+    }
+
+    /// <summary>Saves the island, lets the test edit the save, and loads the island again from it.</summary>
+    protected static GameManager Reload(Action edit = null)
+    {
+        Script<GameManager>().SavePrefs();
+        if (edit != null)
+            edit();
+        Engine.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Run(0.1f);
+        return Script<GameManager>();
+    }
+
+    /// <summary>A new run of the player: quits (saving PlayerPrefs), then starts again from the saved file.</summary>
+    protected static void Restart()
+    {
+        Application.Quit();
+        Engine.Reset();
+        Application.persistentDataPath = Application.persistentDataPath;
+    }
+
+    protected static Image Town(string name) { return Obj("Map/" + name).GetComponent<Image>(); }
+
+    /// <summary>
+    /// Clicks the town and travels there, running frames to the end of the trip. Each road accident is
+    /// handed to onAccident (its number) first; one still open then gets its plainest answer and is closed.
+    /// </summary>
+    protected static void Travel(string town, Action<int> onAccident = null)
+    {
+        GameManager gm = Script<GameManager>();
+        gm.TownClick(Town(town));
+        gm.TravelTo(town);
+        gm.CloseTownInfo(Town(town));
+        for (int frame = 0; frame < 5000 && Shown("Canvas/TravelPanel"); frame++)
+        {
+            Run(0.02f);
+            for (int n = 1; n <= 5; n++)
+                if (Shown("TravelPanel/Accident0" + n))
+                {
+                    if (onAccident != null)
+                        onAccident(n);
+                    if (Shown("TravelPanel/Accident0" + n))
+                        Answer(gm, n);
+                }
+        }
+        Assert.False(Shown("Canvas/TravelPanel"));
+    }
+
+    static void Answer(GameManager gm, int accident)
+    {
+        switch (accident)
+        {
+            case 1: gm.NoA1(); gm.CloseA1(); break;
+            case 2: gm.LeaveA2(); gm.CloseA2(); break;
+            case 3: gm.SurrenderA3(); gm.CloseA3(); break;
+            case 4: gm.CloseA4(); break;
+            case 5: gm.LetA5(); gm.CloseA5(); break;
+        }
     }
 }
