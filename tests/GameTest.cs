@@ -106,22 +106,39 @@ public abstract class GameTest : IDisposable
     protected static void Travel(string town, Action<int> onAccident = null)
     {
         GameManager gm = Script<GameManager>();
+        GameObject panel = Obj("Canvas/TravelPanel");
+        GameObject[] accidents = new GameObject[6];
+        for (int n = 1; n <= 5; n++)
+            accidents[n] = Obj("TravelPanel/Accident0" + n);
         gm.TownClick(Town(town));
         gm.TravelTo(town);
         gm.CloseTownInfo(Town(town));
-        for (int frame = 0; frame < 5000 && Shown("Canvas/TravelPanel"); frame++)
+        for (int frame = 0; frame < 5000 && panel.activeSelf; frame++)
         {
             Run(0.02f);
             for (int n = 1; n <= 5; n++)
-                if (Shown("TravelPanel/Accident0" + n))
+                if (accidents[n].activeSelf)
                 {
                     if (onAccident != null)
                         onAccident(n);
-                    if (Shown("TravelPanel/Accident0" + n))
+                    if (accidents[n].activeSelf)
                         Answer(gm, n);
                 }
         }
-        Assert.False(Shown("Canvas/TravelPanel"));
+        Assert.False(panel.activeSelf);
+    }
+
+    /// <summary>Travels between Town1 and Town2, handing each meeting of that accident to act, until act says it is done.</summary>
+    protected static void Meet(int accident, Func<bool> act)
+    {
+        bool done = false;
+        for (int trip = 0; trip < 60 && !done; trip++)
+            Travel(Town("Town2").sprite != null && Town("Town2").sprite.name == "activeTown" ? "Town1" : "Town2", n =>
+            {
+                if (n == accident && !done)
+                    done = act();
+            });
+        Assert.True(done);
     }
 
     static void Answer(GameManager gm, int accident)
