@@ -99,6 +99,27 @@ public abstract class GameTest : IDisposable
 
     protected static Image Town(string name) { return Obj("Map/" + name).GetComponent<Image>(); }
 
+    protected static bool Here(string town) { return Town(town).sprite != null && Town(town).sprite.name == "activeTown"; }
+
+    /// <summary>The map's town of that name, found as a player would: by clicking the towns.</summary>
+    protected static string TownNamed(string name)
+    {
+        GameManager gm = Script<GameManager>();
+        for (int i = 1; i <= 11; i++)
+        {
+            string town = "Town" + i;
+            if (Here(town))
+                continue;
+            gm.TownClick(Town(town));
+            bool found = Text(town + "Info/Text") == name;
+            gm.CloseTownInfo(Town(town));
+            Run(0.7f);
+            if (found)
+                return town;
+        }
+        return null;
+    }
+
     /// <summary>
     /// Clicks the town and travels there, running frames to the end of the trip. Each road accident is
     /// handed to onAccident (its number) first; one still open then gets its plainest answer and is closed.
@@ -133,7 +154,7 @@ public abstract class GameTest : IDisposable
     {
         bool done = false;
         for (int trip = 0; trip < 60 && !done; trip++)
-            Travel(Town("Town2").sprite != null && Town("Town2").sprite.name == "activeTown" ? "Town1" : "Town2", n =>
+            Travel(Here("Town2") ? "Town1" : "Town2", n =>
             {
                 if (n == accident && !done)
                     done = act();
