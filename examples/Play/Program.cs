@@ -32,7 +32,14 @@ public static class Program
                 continue;
             if (Console.IsInputRedirected)
                 Console.WriteLine("> " + line.Trim());
-            Console.WriteLine(Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)));
+            try
+            {
+                Console.WriteLine(Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)));
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidCastException)
+            {
+                Console.WriteLine("cannot do that: " + e.Message);
+            }
         }
         if (!Engine.quitRequested)
             Quit();

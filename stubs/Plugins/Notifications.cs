@@ -19,6 +19,10 @@ namespace Assets.SimpleAndroidNotifications
             return scheduled.Count;
         }
 
-        public static void CancelAll() { scheduled.Clear(); }
+        public static void CancelAll()
+        {
+            scheduled.Clear();
+            Console.WriteLine("[notifications cancelled]");
+        }
     }
 }

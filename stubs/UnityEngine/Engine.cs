@@ -46,7 +46,9 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the end of a frame would.</summary>
         public static void LoadScene(string name)
         {
-            KeyValuePair<int, Action> scene = scenes[name];
+            KeyValuePair<int, Action> scene;
+            if (!scenes.TryGetValue(name, out scene))
+                throw new ArgumentException("Scene '" + name + "' is not registered");
             foreach (GameObject root in roots.ToArray())
                 if (!kept.Contains(root))
                     DestroyNow(root);
