@@ -46,9 +46,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the end of a frame would.</summary>
         public static void LoadScene(string name)
         {
-            KeyValuePair<int, Action> scene;
-            if (!scenes.TryGetValue(name, out scene))
-                throw new ArgumentException("Scene '" + name + "' is not registered");
+            KeyValuePair<int, Action> scene = Registered(name);
             foreach (GameObject root in roots.ToArray())
                 if (!kept.Contains(root))
                     DestroyNow(root);
@@ -65,9 +63,16 @@ namespace UnityEngine
 
         internal static void RequestLoad(string name)
         {
-            if (!scenes.ContainsKey(name))
-                throw new ArgumentException("Scene '" + name + "' is not registered");
+            Registered(name);
             pendingScene = name;
+        }
+
+        static KeyValuePair<int, Action> Registered(string name)
+        {
+            KeyValuePair<int, Action> scene;
+            if (!scenes.TryGetValue(name, out scene))
+                throw new ArgumentException("Scene '" + name + "' is not registered");
+            return scene;
         }
 
         /// <summary>One frame: Start, FixedUpdate, Update, coroutines and Invokes, OnGUI, then destroys and a pending load.</summary>
