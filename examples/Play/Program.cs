@@ -46,7 +46,7 @@ public static class Program
         return exceptions == 0 ? 0 : 1;
     }
 
-    public static string Run(string[] words)
+    static string Run(string[] words)
     {
         string[] args = words.Skip(1).ToArray();
         switch (words[0])
@@ -145,7 +145,7 @@ public static class Program
         return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
-    public static string Screen()
+    static string Screen()
     {
         var lines = new List<string>();
         foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy))

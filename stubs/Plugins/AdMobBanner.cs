@@ -8,11 +8,10 @@ public class AdMobBanner : MonoBehaviour
 
     public bool bannerLoaded { get; private set; }
 
-    public bool bannerVisible { get; private set; }
-
     void Awake() { instance = this; }
 
-    public void ShowBanner() { bannerLoaded = bannerVisible = true; }
+    public void ShowBanner() { bannerLoaded = true; }
 
-    public void HideBanner() { bannerVisible = false; }
+    /// <summary>No banner is drawn, so there is nothing to take off the screen.</summary>
+    public void HideBanner() { }
 }
