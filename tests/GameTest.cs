@@ -1,6 +1,7 @@
 // Each test starts from an empty save in a folder of its own and a fresh engine, with scenes built by the
 // player's own scene code, and fails on any exception a script throws.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -22,6 +23,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         Engine.onException = e => ExceptionDispatchInfo.Capture(e).Throw();
         Application.persistentDataPath = saves;
         PlayerPrefs.DeleteAll();
