@@ -191,7 +191,7 @@ public class AccidentTests : GameTest
     }
 
     [Fact]
-    public void SurrenderingToSavagesHalvesTheGoods()
+    public void SurrenderingToSavagesGivesUpTheLargerHalfOfTheGoods()
     {
         StartIsland();
         GameManager gm = Reload(() =>
