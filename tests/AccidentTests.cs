@@ -8,25 +8,9 @@ public class AccidentTests : GameTest
 
     static string Page(int accident, string page) { return Text("Accident0" + accident + "/" + page); }
 
-    static int Gold() { return int.Parse(Text("Canvas/GoldText")); }
-
     static int Cargo() { return int.Parse(Text("Canvas/CargoText").Split('/')[0]); }
 
     static Vector3 Caravan() { return Obj("Canvas/CaravanTravelImage").transform.position; }
-
-    /// <summary>An island past the beginner's safe roads, whose save gives the party one mercenary with these stats.</summary>
-    static GameManager WithMercenary(float attack, float defense)
-    {
-        StartIsland();
-        return Reload(() =>
-        {
-            PlayerPrefs.SetInt("OverallProfit", 5000);
-            PlayerPrefs.SetInt("CrewLimit1", 1);
-            PlayerPrefs.SetString("Merc01Name1", "Drogo");
-            PlayerPrefs.SetFloat("Merc01Attack1", attack);
-            PlayerPrefs.SetFloat("Merc01Defense1", defense);
-        });
-    }
 
     [Fact]
     public void CratesPauseTheTripAndGiveWhatTheyHold()

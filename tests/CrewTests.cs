@@ -4,11 +4,6 @@ using Xunit;
 
 public class CrewTests : GameTest
 {
-    static GameObject ForHire()
-    {
-        return Enumerable.Range(1, 4).Select(i => Obj("HireNew/Mercenary" + i)).FirstOrDefault(g => g.activeSelf);
-    }
-
     [Fact]
     public void AnUpgradedCaravanHiresAMercenaryWhoRaisesThePartyUntilFired()
     {

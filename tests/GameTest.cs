@@ -65,6 +65,28 @@ public abstract class GameTest : IDisposable
 
     protected static string Notice() { return Text("Canvas/Console"); }
 
+    protected static int Gold() { return int.Parse(Text("Canvas/GoldText")); }
+
+    /// <summary>The first mercenary offered for hire, or null when none is.</summary>
+    protected static GameObject ForHire()
+    {
+        return Enumerable.Range(1, 4).Select(i => Obj("HireNew/Mercenary" + i)).FirstOrDefault(g => g.activeSelf);
+    }
+
+    /// <summary>An island past the beginner's safe roads, whose save gives the party one mercenary with these stats.</summary>
+    protected static GameManager WithMercenary(float attack, float defense)
+    {
+        StartIsland();
+        return Reload(() =>
+        {
+            PlayerPrefs.SetInt("OverallProfit", 5000);
+            PlayerPrefs.SetInt("CrewLimit1", 1);
+            PlayerPrefs.SetString("Merc01Name1", "Drogo");
+            PlayerPrefs.SetFloat("Merc01Attack1", attack);
+            PlayerPrefs.SetFloat("Merc01Defense1", defense);
+        });
+    }
+
     /// <summary>The player starts at preload, which opens the menu by itself.</summary>
     protected static MainMenuManager StartGame()
     {

@@ -99,11 +99,11 @@ public class ProgressTests : GameTest
         Run(1.6f);
         Assert.True(Shown("First/Button"));
         string won = Text("DailyBonusPanel/First/Text");
-        int gold = int.Parse(Text("Canvas/GoldText"));
+        int gold = Gold();
         gm.SecondDailyGiftPanel();
         string paid = Text("DailyBonusPanel/Second/Text");
         if (won == "A bag of gold!")
-            Assert.Equal(gold + int.Parse(paid.Split(' ')[3]), int.Parse(Text("Canvas/GoldText")));
+            Assert.Equal(gold + int.Parse(paid.Split(' ')[3]), Gold());
         else
         {
             Assert.Equal("A crate of goods!", won);

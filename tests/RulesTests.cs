@@ -126,10 +126,10 @@ public class RulesTests : GameTest
         });
         Travel("Town2");
         gm.Buy(1);
-        int gold = int.Parse(Text("Canvas/GoldText"));
+        int gold = Gold();
         gm.SellAll(1);
         Assert.Equal("Overall income: 200", Text("Canvas/IncomeText"));
-        Assert.Equal(gold + 11 * 80, int.Parse(Text("Canvas/GoldText")));
+        Assert.Equal(gold + 11 * 80, Gold());
         gm.Buy(1);
         gm = Reload(() =>
         {
@@ -137,10 +137,10 @@ public class RulesTests : GameTest
             PlayerPrefs.SetInt("PurchasePrice" + "Coal1", 50);
             PlayerPrefs.SetString("ProductBoughtDoubleIncome", "true");
         });
-        gold = int.Parse(Text("Canvas/GoldText"));
+        gold = Gold();
         gm.Sell(1);
         Assert.Equal("Overall income: 260", Text("Canvas/IncomeText"));
-        Assert.Equal(gold + 80 + 30, int.Parse(Text("Canvas/GoldText")));
+        Assert.Equal(gold + 80 + 30, Gold());
     }
 
     [Fact]

@@ -40,10 +40,10 @@ public class SaveTests : GameTest
             gm.YesA1();
             return Text("Accident01/Second").StartsWith("You found the ");
         });
-        while (!Enumerable.Range(1, 4).Any(i => Obj("HireNew/Mercenary" + i).activeSelf))
+        while (ForHire() == null)
             Travel(Here("Town2") ? "Town1" : "Town2");
         gm.MercenariesPanel();
-        gm.HireMercenary(Enumerable.Range(1, 4).Select(i => Obj("HireNew/Mercenary" + i)).First(g => g.activeSelf));
+        gm.HireMercenary(ForHire());
         gm.MarketplacePanel();
         gm.Buy(0);
         gm.Buy(1);

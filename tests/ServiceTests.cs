@@ -44,8 +44,6 @@ public class ServiceTests : GameTest
         Assert.True(done());
     }
 
-    static int Gold() { return int.Parse(Text("Canvas/GoldText")); }
-
     [Fact]
     public void WithoutANetworkNoAdIsReady()
     {

@@ -8,8 +8,6 @@ public class TavernTests : GameTest
 
     public TavernTests() { PlayerPrefs.SetInt("MaxAccidentsChosenValue", 0); }
 
-    static int Gold() { return int.Parse(Text("Canvas/GoldText")); }
-
     static int Reward(string path) { return int.Parse(Text(path).Split(' ')[1]); }
 
     [Fact]
@@ -107,14 +105,7 @@ public class TavernTests : GameTest
     public void ABanditBeatenOnTheRoadIsPaidForInTheQuestsTown()
     {
         PlayerPrefs.SetInt("MaxAccidentsChosenValue", 10);
-        StartIsland();
-        GameManager gm = Reload(() =>
-        {
-            PlayerPrefs.SetInt("OverallProfit", 5000);
-            PlayerPrefs.SetInt("CrewLimit1", 1);
-            PlayerPrefs.SetString("Merc01Name1", "Drogo");
-            PlayerPrefs.SetFloat("Merc01Attack1", 100);
-        });
+        GameManager gm = WithMercenary(100, 0);
         gm.TavernPanel();
         gm.OpenInnkeeperTalk();
         gm.AcceptQD();
