@@ -300,7 +300,6 @@ namespace UnityEngine
             if (go == null)
             {
                 var component = (Component)obj;
-                component.destroyed = true;
                 component.gameObject.components.Remove(component);
                 Destroyed(component);
                 return;
@@ -308,10 +307,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray())
                 DestroyNow(child.gameObject);
             foreach (Component component in go.components)
-            {
-                component.destroyed = true;
                 Destroyed(component);
-            }
             go.destroyed = true;
             if (go.transform.parent != null)
                 go.transform.parent.children.Remove(go.transform);
@@ -319,8 +315,10 @@ namespace UnityEngine
             kept.Remove(go);
         }
 
+        /// <summary>Marks the component destroyed; a script that woke gets OnDestroy.</summary>
         static void Destroyed(Component component)
         {
+            component.destroyed = true;
             var script = component as MonoBehaviour;
             if (script == null)
                 return;
