@@ -10,8 +10,6 @@ public class AccidentTests : GameTest
 
     static int Cargo() { return int.Parse(Text("Canvas/CargoText").Split('/')[0]); }
 
-    static Vector3 Caravan() { return Obj("Canvas/CaravanTravelImage").transform.position; }
-
     [Fact]
     public void CratesPauseTheTripAndGiveWhatTheyHold()
     {

@@ -9,15 +9,13 @@ public class CrewTests : GameTest
     {
         PlayerPrefs.SetInt("MaxAccidentsChosenValue", 0);
         GameManager gm = StartIsland();
-        while (ForHire() == null)
-            Travel(Here("Town2") ? "Town1" : "Town2");
+        TravelUntilOneIsForHire();
         gm.MercenariesPanel();
         gm.HireMercenary(ForHire());
         Assert.Equal("Your party is full.", Notice());
         Assert.True(Obj("Party/Merc01/LockedPanel").activeSelf);
         gm = Reload(() => PlayerPrefs.SetInt("Gold1", 20000));
-        while (ForHire() == null)
-            Travel(Here("Town2") ? "Town1" : "Town2");
+        TravelUntilOneIsForHire();
         gm.CaravanPanel();
         gm.ChangeCaravanType("caravan2");
         gm.ConfirmCaravanBuy(2);

@@ -73,6 +73,15 @@ public abstract class GameTest : IDisposable
         return Enumerable.Range(1, 4).Select(i => Obj("HireNew/Mercenary" + i)).FirstOrDefault(g => g.activeSelf);
     }
 
+    /// <summary>Travels between Town1 and Town2 until a mercenary is offered for hire.</summary>
+    protected static void TravelUntilOneIsForHire()
+    {
+        while (ForHire() == null)
+            Travel(Here("Town2") ? "Town1" : "Town2");
+    }
+
+    protected static Vector3 Caravan() { return Obj("Canvas/CaravanTravelImage").transform.position; }
+
     /// <summary>An island past the beginner's safe roads, whose save gives the party one mercenary with these stats.</summary>
     protected static GameManager WithMercenary(float attack, float defense)
     {

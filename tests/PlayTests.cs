@@ -5,8 +5,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    static Vector3 Caravan() { return Obj("Canvas/CaravanTravelImage").transform.position; }
-
     [Fact]
     public void ThePauseMenuStopsTheCaravanUntilResumed()
     {

@@ -40,8 +40,7 @@ public class SaveTests : GameTest
             gm.YesA1();
             return Text("Accident01/Second").StartsWith("You found the ");
         });
-        while (ForHire() == null)
-            Travel(Here("Town2") ? "Town1" : "Town2");
+        TravelUntilOneIsForHire();
         gm.MercenariesPanel();
         gm.HireMercenary(ForHire());
         gm.MarketplacePanel();
