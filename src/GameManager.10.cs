@@ -638,6 +638,7 @@ public partial class GameManager : MonoBehaviour {
 	public void SkipFightA3(){
 		// This stops the running FightSteps chain so no later step reports a second result.
 		StopAllCoroutines ();
+		showAchNotification = false;
 		FightResultA3 (tmp_winState);
 	}
 

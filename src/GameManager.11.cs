@@ -166,6 +166,7 @@ public partial class GameManager : MonoBehaviour
         // This stops every coroutine on this component, not only FightSteps, including any pending
         // DeactiveDelayed calls.
         StopAllCoroutines();
+        showAchNotification = false;
 
         FightResultA5(tmp_winState);
     }

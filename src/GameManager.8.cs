@@ -785,14 +785,12 @@ public partial class GameManager : MonoBehaviour
 
                     townPanel.transform.FindChild("Info4").gameObject.GetComponent<Text>().text = String.Format(STRING_TOWNPANEL_DISTANCE, Mathf.Ceil(travellingDistance));
 
+                    travelCosts = 0;
                     int takenMercCount = 0;
                     for (int i = 0; i < ownedMercenaries.Length; i++)
                     {
                         if (ownedMercenaries[i] != null)
                         {
-                            // travelCosts is never reset here and only CloseTownInfo sets it back
-                            // to 0. Clicking a second town without closing the first adds the new
-                            // cost on top of the old one.
                             travelCosts += Mathf.RoundToInt(ownedMercenaries[i].GetWage());
                             takenMercCount++;
                         }
@@ -822,6 +820,7 @@ public partial class GameManager : MonoBehaviour
 
                     townPanel.transform.FindChild("Info4").gameObject.GetComponent<Text>().text = String.Format(STRING_TOWNPANEL_DISTANCE, Mathf.Ceil(travellingDistance));
 
+                    travelCosts = 0;
                     int takenMercCount = 0;
                     for (int i = 0; i < ownedMercenaries.Length; i++)
                     {
@@ -875,8 +874,7 @@ public partial class GameManager : MonoBehaviour
             }
         }
 
-        // Resets the total that TownClick keeps adding to, so the next town starts again from
-        // zero.
+        // TownClick also starts each town's total from zero.
         travelCosts = 0;
     }
 

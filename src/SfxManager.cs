@@ -72,8 +72,8 @@ public class SfxManager : MonoBehaviour
 
     public void StopBattleLoopClip()
     {
-        // Same mute check as PlayBattleLoop, which starts no loop while sound is muted.
-        if (!AudioManager.instance.IsSoundMuted())
+        // PlayBattleLoop starts no loop while sound is muted, so there may be none to stop.
+        if (battleLoopAudioSource != null)
         {
             battleLoopAudioSource.Stop();
         }

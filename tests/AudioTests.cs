@@ -67,6 +67,34 @@ public class AudioTests : GameTest
     }
 
     [Fact]
+    public void TheBattleLoopEndsWithTheFightWhenSoundIsToggledDuringIt()
+    {
+        PlayerPrefs.SetInt("MaxAccidentsChosenValue", 10);
+        GameManager gm = WithMercenary(0, 0);
+        GameMenu menu = Script<GameMenu>();
+        menu.MuteSound();
+        Meet(3, () =>
+        {
+            gm.FightA3();
+            menu.MuteSound();
+            gm.SkipFightA3();
+            Assert.True(Shown("Accident03/Second"));
+            gm.CloseA3();
+            return true;
+        });
+        Meet(3, () =>
+        {
+            gm.FightA3();
+            Assert.Contains(Effects, a => a.clip.name == "BattleLoop");
+            menu.MuteSound();
+            gm.SkipFightA3();
+            gm.CloseA3();
+            return true;
+        });
+        Assert.Empty(Effects);
+    }
+
+    [Fact]
     public void ButtonsPlayTheTouchEffectFromThePoolUnlessSoundIsMuted()
     {
         StartIsland().PlayButtonSound();

@@ -55,7 +55,8 @@ public class RulesTests : GameTest
         });
         gm.TownClick(Town("Town2"));
         Assert.Equal("Travel costs: 54 gold", Text("Town2Info/Info5"));
-        gm.CloseTownInfo(Town("Town2"));
+        gm.MarketplacePanel();
+        gm.MarketplacePanel();
         gm.TownClick(Town("Town4"));
         Assert.Equal("Distance: 7 days", Text("Town4Info/Info4"));
         Assert.Equal("Travel costs: 72 gold", Text("Town4Info/Info5"));

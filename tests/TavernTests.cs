@@ -39,6 +39,26 @@ public class TavernTests : GameTest
     }
 
     [Fact]
+    public void AfterAFightSkippedDuringANoticeRumoursAreToldAgain()
+    {
+        PlayerPrefs.SetInt("MaxAccidentsChosenValue", 10);
+        GameManager gm = WithMercenary(0, 0);
+        Meet(3, () =>
+        {
+            gm.FightA3();
+            Script<Stats>().Level01("Income");
+            gm.SkipFightA3();
+            gm.CloseA3();
+            return true;
+        });
+        Run(3.1f);
+        gm.TavernPanel();
+        int gold = Gold();
+        gm.TellRumor();
+        Assert.Equal(gold - 25, Gold());
+    }
+
+    [Fact]
     public void ADeliveryIsPaidInItsTargetTownAndCounted()
     {
         StartIsland();
