@@ -67,6 +67,16 @@ public class AudioTests : GameTest
     }
 
     [Fact]
+    public void AStartPlaysNoMainThemeBeforeTheMenusTheme()
+    {
+        Engine.LoadScene("preload");
+        Run(0.1f);
+        Assert.False(Music.isPlaying);
+        Run(1);
+        Assert.Equal("MainMenuThemeMusic", Music.clip.name);
+    }
+
+    [Fact]
     public void TheBattleLoopEndsWithTheFightWhenSoundIsToggledDuringIt()
     {
         PlayerPrefs.SetInt("MaxAccidentsChosenValue", 10);

@@ -34,8 +34,15 @@ public class ProgressTests : GameTest
         float modifier = float.Parse(item.Substring(item.LastIndexOf('+') + 1));
         Assert.Equal(float.Parse(raised.TrimEnd('%')) - modifier, float.Parse(Text(stat).TrimEnd('%')), 3);
         gm.EnchantedItems();
+        Assert.False(Shown("ScrollViewRegular/NoItem"));
         for (int i = 1; i <= 5; i++)
             Assert.Equal("no-item", Obj("EnchantedItemsPanel/ScrollPanel/Item (" + i + ")/Image").GetComponent<Image>().sprite.name);
+        gm.Items();
+        Assert.True(Shown("ScrollViewRegular/NoItem"));
+        Assert.False(Shown("AchievementsPanel/EnchantedItemsPanel"));
+        gm.EnchantedItems();
+        gm.AchievementsPanel();
+        Assert.False(Shown("AchievementsPanel/EnchantedItemsPanel"));
     }
 
     [Fact]

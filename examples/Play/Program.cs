@@ -89,6 +89,8 @@ public static class Program
         string[] parts = target.Split('.');
         if (parts.Length != 2)
             return "unknown command: " + target;
+        if (parts[1].EndsWith("_Answer"))
+            return "refused: only the store's answer to a purchase (PurchaseManager.ProcessPurchase) calls " + parts[1];
         MonoBehaviour script = Engine.AllObjects().OrderByDescending(g => g.activeInHierarchy)
             .SelectMany(g => g.GetComponents<MonoBehaviour>())
             .FirstOrDefault(s => s.GetType().Name == parts[0]);

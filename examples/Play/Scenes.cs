@@ -19,10 +19,10 @@ public static class Scenes
 
     public static void Register()
     {
-        Engine.RegisterScene("menu", 0, Menu);
+        Engine.RegisterScene("preload", 0, Preload);
         for (int i = 1; i <= 5; i++)
             Engine.RegisterScene("island" + i, i, Island);
-        Engine.RegisterScene("preload", 6, Preload);
+        Engine.RegisterScene("menu", 6, Menu);
         Engine.RegisterScene("title", 7, Title);
     }
 
@@ -140,6 +140,10 @@ public static class Scenes
         Make(mapPanel, "TutorialPanel2", false);
         Set(gm, "UIItemsSlots", ItemSlots(achievements.Find("ScrollViewRegular")));
         Set(gm, "UIItemsSlotsBanner", ItemSlots(achievements.Find("ScrollViewRegularBanner")));
+        Set(gm, "itemsPanel", achievements.Find("ScrollViewRegular").gameObject);
+        Set(gm, "itemsPanelBanner", achievements.Find("ScrollViewRegularBanner").gameObject);
+        Set(gm, "enchantedItemsPanel", Make(achievements, "EnchantedItemsPanel", false));
+        Set(gm, "enchantedItemsPanelBanner", Make(achievements, "EnchantedItemsPanelBanner", false));
 
         Transform travel = Make(canvas, "TravelPanel", false).transform;
         Slider progress = Make(travel, "Slider").GetComponent<Slider>();
