@@ -36,6 +36,7 @@ public class AudioManager : MonoBehaviour {
         else if (instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         musicAudioSource = this.GetComponent<AudioSource>();

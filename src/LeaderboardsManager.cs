@@ -6,8 +6,8 @@ using GooglePlayGames.BasicApi;
 public class LeaderboardsManager : MonoBehaviour
 {
 	/// <summary>
-	/// Set on every Awake and kept across scenes by DontDestroyOnLoad, so a second instance in a
-	/// later scene would overwrite this reference.
+	/// Set by the first Awake and kept across scenes by DontDestroyOnLoad; a later copy destroys
+	/// itself.
 	/// </summary>
 	public static LeaderboardsManager instance;
 		
@@ -20,6 +20,11 @@ public class LeaderboardsManager : MonoBehaviour
 		
 	void Awake()
 	{
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 

@@ -161,5 +161,11 @@ public class PlayTests : GameTest
         Vector3 angle = Obj("Canvas/Compass").transform.eulerAngles;
         Run(1);
         Assert.Equal(angle.y + 100, Obj("Canvas/Compass").transform.eulerAngles.y, 1);
+        AudioSourcePoolManager pool = AudioSourcePoolManager.Instance;
+        Engine.LoadScene("preload");
+        Run(1);
+        Assert.Single(Engine.AllObjects(), g => g.name == "Managers");
+        Assert.Same(pool, AudioSourcePoolManager.Instance);
+        Assert.True(SfxManager.Instance != null && LeaderboardsManager.instance != null && AudioManager.instance != null);
     }
 }
