@@ -123,6 +123,8 @@ public class AudioManager : MonoBehaviour {
             // main theme, except in build index 0.
             if (musicAudioSource.time != 0)
             {
+                // A play call made while muted left the volume at 0.
+                musicAudioSource.volume = 0.5f;
                 musicAudioSource.UnPause();
             }
             else if (SceneManager.GetActiveScene().buildIndex != 0)

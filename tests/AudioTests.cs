@@ -64,6 +64,11 @@ public class AudioTests : GameTest
         menu.MuteMusic();
         Assert.True(Music.isPlaying);
         Assert.Equal(pausedAt, Music.time);
+        menu.MuteMusic();
+        Reload();
+        Script<GameMenu>().MuteMusic();
+        Assert.True(Music.isPlaying);
+        Assert.Equal(0.5f, Music.volume);
     }
 
     [Fact]
