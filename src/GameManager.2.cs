@@ -268,13 +268,13 @@ public partial class GameManager : MonoBehaviour
 			}
 			// A new game starts with a crew limit of zero.
 			crewLimit = 0;
-			// The date keys carry no scene index, so a stored date is shared by every scene,
-			// unlike the per-scene "Gold" key. The DateTime constructor throws
+			// The date keys carry the scene index, like the "Gold" key, and a new game keeps the
+			// date its scene last stored. The DateTime constructor throws
 			// ArgumentOutOfRangeException when the stored year, month or day does not form a valid
 			// date. A missing Month or Day key reads as 0 and triggers this.
-			if (PlayerPrefs.HasKey("Year"))
+			if (PlayerPrefs.HasKey("Year" + SceneManager.GetActiveScene().buildIndex))
 			{
-				date = new DateTime(PlayerPrefs.GetInt("Year"), PlayerPrefs.GetInt("Month"), PlayerPrefs.GetInt("Day"));
+				date = new DateTime(PlayerPrefs.GetInt("Year" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Month" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Day" + SceneManager.GetActiveScene().buildIndex));
 			}
 			else
 			{

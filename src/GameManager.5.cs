@@ -8,7 +8,7 @@ public partial class GameManager : MonoBehaviour {
     /// <summary>
     /// Writes the whole game state for the current slot, which is the active scene's build index
     /// appended to most keys, and flushes it once at the end. Keys written without that suffix
-    /// (date, ad timer, statistics, last recorded day) are shared by every slot, so saving one slot
+    /// (ad timer, statistics, last recorded day) are shared by every slot, so saving one slot
     /// overwrites them for all.
     /// </summary>
     public void SavePrefs() {
@@ -33,11 +33,9 @@ public partial class GameManager : MonoBehaviour {
         PlayerPrefs.SetString("ActualTownToUser" + SceneManager.GetActiveScene().buildIndex, actualTownToUser);
         PlayerPrefs.SetInt("CrewLimit" + SceneManager.GetActiveScene().buildIndex, crewLimit);
         PlayerPrefs.SetFloat("TravelSpeed" + SceneManager.GetActiveScene().buildIndex, travelSpeed);
-        // Day, Month and Year carry no slot suffix, so the in-game date is one value across all
-        // slots.
-        PlayerPrefs.SetInt("Day", date.Day);
-        PlayerPrefs.SetInt("Month", date.Month);
-        PlayerPrefs.SetInt("Year", date.Year);
+        PlayerPrefs.SetInt("Day" + SceneManager.GetActiveScene().buildIndex, date.Day);
+        PlayerPrefs.SetInt("Month" + SceneManager.GetActiveScene().buildIndex, date.Month);
+        PlayerPrefs.SetInt("Year" + SceneManager.GetActiveScene().buildIndex, date.Year);
         PlayerPrefs.SetString("Season" + SceneManager.GetActiveScene().buildIndex, season);
         PlayerPrefs.SetInt("MaxRumors" + SceneManager.GetActiveScene().buildIndex, maxRumors);
         // The ad timer is kept outside any slot so that switching slots does not reset it.

@@ -19,10 +19,11 @@ public partial class GameManager : MonoBehaviour
 		actualCaravanImage.GetComponent<Image>().sprite = actualCaravanSprite;
 		crewLimit = PlayerPrefs.GetInt("CrewLimit" + SceneManager.GetActiveScene().buildIndex);
 		travelSpeed = PlayerPrefs.GetFloat("TravelSpeed" + SceneManager.GetActiveScene().buildIndex);
-		// Year, Month and Day keys carry no scene index, so every level restores the same date. If
-		// any of the three is missing, GetInt returns 0 and the DateTime constructor throws,
-		// because year, month and day must be at least 1.
-		date = new DateTime(PlayerPrefs.GetInt("Year"), PlayerPrefs.GetInt("Month"), PlayerPrefs.GetInt("Day"));
+		// Each level restores its own date; a save made before the date had the scene index keeps
+		// it in the shared keys. If any of the three is missing, GetInt returns 0 and the DateTime
+		// constructor throws, because year, month and day must be at least 1.
+		string dateSlot = PlayerPrefs.HasKey("Year" + SceneManager.GetActiveScene().buildIndex) ? "" + SceneManager.GetActiveScene().buildIndex : "";
+		date = new DateTime(PlayerPrefs.GetInt("Year" + dateSlot), PlayerPrefs.GetInt("Month" + dateSlot), PlayerPrefs.GetInt("Day" + dateSlot));
 		season = PlayerPrefs.GetString("Season" + SceneManager.GetActiveScene().buildIndex);
 		maxRumors = PlayerPrefs.GetInt("MaxRumors" + SceneManager.GetActiveScene().buildIndex);
 		timeSinceLastAd = PlayerPrefs.GetFloat("TimeSinceLastAd");

@@ -23,6 +23,10 @@ public class TravelTests : GameTest
         Assert.Equal(4988, PlayerPrefs.GetInt("Gold1"));
         gm.MarketplacePanel();
         Assert.Equal("Thummah", Text("MarketplacePanel/ActualTownName"));
+        StartIsland(2);
+        Travel("Town2");
+        StartIsland(1);
+        Assert.Equal("Friday, 05/01", Text("Canvas/DateText"));
     }
 
     [Fact]
@@ -51,9 +55,9 @@ public class TravelTests : GameTest
     [Fact]
     public void TheSeasonChangesOnItsDateAndWithItTheSpeed()
     {
-        PlayerPrefs.SetInt("Year", 1);
-        PlayerPrefs.SetInt("Month", 3);
-        PlayerPrefs.SetInt("Day", 19);
+        PlayerPrefs.SetInt("Year1", 1);
+        PlayerPrefs.SetInt("Month1", 3);
+        PlayerPrefs.SetInt("Day1", 19);
         StartIsland();
         Assert.Equal("0.6", Text("Canvas/CaravanSpeedText"));
         Travel("Town2");
