@@ -81,7 +81,7 @@ public partial class GameManager : MonoBehaviour {
 	}
 
 	public void ChangeCaravanType (string newType) {
-		string description = String.Empty;
+		string description = STRING_CARAVAN_CREWLIMIT1;
 		int caravanCargoLimit = 30;
 		// Change the question component, only if its new.
 		if (newType != "caravan1") {
@@ -192,8 +192,7 @@ public partial class GameManager : MonoBehaviour {
 		GameObject caravanInfo = caravanPanel.transform.FindChild ("CaravanTypePanel").transform.FindChild ("CaravanInfo").gameObject;
 		string description = string.Empty;
 		int caravanCargoLimit = 0;
-		// Only names up to caravan4 are listed. Any other name shows an empty description and
-		// cargo 0.
+		// Any name other than caravan1 to caravan5 shows an empty description and cargo 0.
 		switch (oldSprite.name) {
 		case "caravan1":
 			description = STRING_CARAVAN_CREWLIMIT1;
@@ -210,6 +209,10 @@ public partial class GameManager : MonoBehaviour {
 		case "caravan4":
 			description = STRING_CARAVAN_CREWLIMIT4;
 			caravanCargoLimit = 200;
+			break;
+		case "caravan5":
+			description = STRING_CARAVAN_CREWLIMIT5;
+			caravanCargoLimit = 350;
 			break;
 		}
 		caravanInfo.transform.FindChild ("CrewLimit").GetComponent<Text> ().text = description;

@@ -66,5 +66,9 @@ public class CrewTests : GameTest
         gm.SavePrefs();
         Assert.Equal("caravan2", PlayerPrefs.GetString("CaravanSpriteName1"));
         Assert.Equal(1, PlayerPrefs.GetInt("CrewLimit1"));
+        gm = Reload(() => PlayerPrefs.SetString("CaravanSpriteName1", "caravan5"));
+        gm.ChangeCaravanType("caravan2");
+        gm.RejectCaravanBuy(2);
+        Assert.Equal("350", Text("CaravanInfo/CargoLimit"));
     }
 }
