@@ -319,8 +319,8 @@ public partial class GameManager : MonoBehaviour {
 
 		// 0 - empty, 1 - merchandise, 2 - map, 3 - item
 		int type = 0;
-		// The roll is 1..100. It is set to 101 to push past both item thresholds so the map branch
-		// can be reached.
+		// The roll is 1..100. It is set to 101 to push past both item thresholds, and the map is
+		// then always found.
 		int random = UnityEngine.Random.Range (1, 101); //1-100
 		// Scenes with build index 5 and above have no further island, so the milestone lookup
 		// (index - 1) is skipped there.
@@ -337,7 +337,7 @@ public partial class GameManager : MonoBehaviour {
 					|| PlayerPrefs.HasKey ("UnlockedIsland" + (SceneManager.GetActiveScene ().buildIndex + 1)))
 				type = UnityEngine.Random.Range (0, 2);
 			else
-				type = UnityEngine.Random.Range (0, 3);
+				type = 2;
 		} else {
 			if (random <= 15) 
 				type = 3;
@@ -345,7 +345,7 @@ public partial class GameManager : MonoBehaviour {
 					|| PlayerPrefs.HasKey ("UnlockedIsland" + (SceneManager.GetActiveScene ().buildIndex + 1)))
 				type = UnityEngine.Random.Range (0, 2);
 			else
-				type = UnityEngine.Random.Range (0, 3);
+				type = 2;
 		}
 
 		Debug.Log ("Accident 01 - random: " + random);
@@ -477,7 +477,7 @@ public partial class GameManager : MonoBehaviour {
 
 					// Stats are each 1..4. The name index stops at Length-2, so the last name is
 					// never picked.
-					Mercenary mercenary = new Mercenary (UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), names [UnityEngine.Random.Range (0, names.Length - 1)], false);
+					Mercenary mercenary = new Mercenary (UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), names [UnityEngine.Random.Range (0, names.Length)], false);
 
 					HireStranger (mercenary);
 					RefreshMercenaries ();
@@ -577,7 +577,7 @@ public partial class GameManager : MonoBehaviour {
 
 		// Enemy attack is 1..4, and defense and the third stat are 0..4.
 		for(int i=0; i < enemies.Length; i++){
-			enemies [i] = new Mercenary (UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (0, 5), UnityEngine.Random.Range (0, 5), names [UnityEngine.Random.Range (0, names.Length - 1)], false);
+			enemies [i] = new Mercenary (UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (0, 5), UnityEngine.Random.Range (0, 5), names [UnityEngine.Random.Range (0, names.Length)], false);
 		}
 				
 		float enemyAttack = 0;
@@ -644,11 +644,12 @@ public partial class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Each call plays one round, then starts a new copy of itself after 0.5 s. accidentNumber
-	/// selects both the panel and the result handler (3 or 5).
+	/// selects both the panel and the result handler (3 or 5). When neither side can do damage,
+	/// the fight ends at once, lost, as in the pre-simulation.
 	/// </summary>
 	IEnumerator FightSteps(float ownAttack, float ownDefense, float ownHealth, float enemyAttack, float enemyDefense, float enemyHealth, int accidentNumber) {
 
-		if (ownHealth > 0 && enemyHealth > 0) {
+		if (ownHealth > 0 && enemyHealth > 0 && (ownAttack - enemyDefense > 0 || enemyAttack - ownDefense > 0)) {
 
 			Transform third = travelPanel.transform.FindChild ("Accident0" + accidentNumber).FindChild ("Third");
 

@@ -83,10 +83,9 @@ public partial class GameManager : MonoBehaviour
 
         for(int i=0;i<enemies.Length;i++)
         {
-            // The int Range maximum is exclusive and the code passes names.Length-1, so the last
-            // name is never picked. Attack is 1 to 4; the other two stats are 0 to 4.
+            // Attack is 1 to 4; the other two stats are 0 to 4.
             enemies[i] = new Mercenary(UnityEngine.Random.Range(1,5), UnityEngine.Random.Range(0,5), UnityEngine.Random.Range(0,5), 
-                                       names[UnityEngine.Random.Range(0,names.Length-1)], false);
+                                       names[UnityEngine.Random.Range(0,names.Length)], false);
         }
 
         float partyAttackForCalculation = 0f;

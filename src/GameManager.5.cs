@@ -82,6 +82,7 @@ public partial class GameManager : MonoBehaviour {
             PlayerPrefs.DeleteKey("QSOriginTown" + SceneManager.GetActiveScene().buildIndex);
             PlayerPrefs.DeleteKey("QSPackage" + SceneManager.GetActiveScene().buildIndex);
             PlayerPrefs.DeleteKey("QSReward" + SceneManager.GetActiveScene().buildIndex);
+            PlayerPrefs.DeleteKey("QSFound" + SceneManager.GetActiveScene().buildIndex);
         }
 
         if (activeDefeatQuest != null) {

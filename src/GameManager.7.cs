@@ -306,11 +306,11 @@ public partial class GameManager : MonoBehaviour
         // Derives the town number from the name's suffix: names longer than five characters
         // ("Town10", "Town11") use the last two digits, others the last one, so "Town7" gives
         // index 6 in townNames.
-        qs = new SearchingQuest(_randomDestiny, (actualTown.Length > 5) ? townNames[int.Parse(actualTown.Substring(actualTown.Length - 2)) - 1] : townNames[int.Parse(actualTown.Substring(actualTown.Length - 1)) - 1], lost[UnityEngine.Random.Range(0, lost.Length - 1)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 20 * unlockedMerchandises, false);
+        qs = new SearchingQuest(_randomDestiny, (actualTown.Length > 5) ? townNames[int.Parse(actualTown.Substring(actualTown.Length - 2)) - 1] : townNames[int.Parse(actualTown.Substring(actualTown.Length - 1)) - 1], lost[UnityEngine.Random.Range(0, lost.Length)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 20 * unlockedMerchandises, false);
         print("Actual: " + actualTown + "Actual to user: " + actualTownToUser + "Origin: " + qs.GetOriginTown() + "Target: " + qs.GetTargetTown());
         // The searching reward uses a factor of 20 and the defeat reward 35, so a roll of 12 with
         // 3 unlocked goods pays 720 and 1260.
-        qd = new DefeatQuest(actualTownToUser, banditNames[UnityEngine.Random.Range(0, banditNames.Length - 1)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 35 * unlockedMerchandises, false);
+        qd = new DefeatQuest(actualTownToUser, banditNames[UnityEngine.Random.Range(0, banditNames.Length)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 35 * unlockedMerchandises, false);
     }
 
     void Travelling()

@@ -144,7 +144,6 @@ public class AccidentTests : GameTest
         Meet(3, () =>
         {
             gm.FightA3();
-            gm.SkipFightA3();
             Assert.Equal("The savages won and took part of your goods and gold.", Page(3, "Second"));
             return true;
         });
