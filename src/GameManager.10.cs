@@ -475,8 +475,7 @@ public partial class GameManager : MonoBehaviour {
 			if (ownedMercenaries [0] == null || ownedMercenaries [1] == null || ownedMercenaries [2] == null || ownedMercenaries [3] == null) {
 				if (crewLimit - unlocked > 0) {
 
-					// Stats are each 1..4. The name index stops at Length-2, so the last name is
-					// never picked.
+					// Stats are each 1..4.
 					Mercenary mercenary = new Mercenary (UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), UnityEngine.Random.Range (1, 5), names [UnityEngine.Random.Range (0, names.Length)], false);
 
 					HireStranger (mercenary);
