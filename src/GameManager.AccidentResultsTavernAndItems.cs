@@ -625,10 +625,10 @@ public partial class GameManager : MonoBehaviour
         }
 
         // After the shift, the last entry still holds its old value. It is cleared unless the
-        // discarded item was itself the last one. This assumes ten slots.
-        if (ownedItems[9] != null && itemNumberInArray != 9)
+        // discarded item was itself the last one.
+        if (ownedItems[ownedItems.Length - 1] != null && itemNumberInArray != ownedItems.Length - 1)
         {
-            ownedItems[9] = null;
+            ownedItems[ownedItems.Length - 1] = null;
         }
 
         if (ShowingBanner)
@@ -853,7 +853,7 @@ public partial class GameManager : MonoBehaviour
             marketplacePanel.transform.FindChild("ScrollViewBanner").gameObject.SetActive(true);
             marketplacePanel.transform.FindChild("ScrollViewNoBanner").gameObject.SetActive(false);
 
-            for (int i = 0; i < ACCIDENTS_NUMBER; i++)
+            for (int i = 0; i < INCOME_MILESTONES.Length; i++)
             {
                 // How many wares a scene offers comes from its build index. Wares beyond that
                 // count are shown as unavailable, whatever the profit.
@@ -896,7 +896,7 @@ public partial class GameManager : MonoBehaviour
             marketplacePanel.transform.FindChild("ScrollViewNoBanner").gameObject.SetActive(true);
             marketplacePanel.transform.FindChild("ScrollViewBanner").gameObject.SetActive(false);
 
-            for (int i = 0; i < ACCIDENTS_NUMBER; i++)
+            for (int i = 0; i < INCOME_MILESTONES.Length; i++)
             {
                 if (i < AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
                 {

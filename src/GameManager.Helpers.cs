@@ -232,18 +232,18 @@ public partial class GameManager : MonoBehaviour
         for (int i = 0; i < goodsRespectively.Length; i++)
         {
             // Each entry is rebuilt with its price and stock carried over. Slots 9,
-            // ACCIDENTS_NUMBER and 13 get the flag set to true, and all the others false.
-            town1Goods[i] = new Merchandise(goodsRespectively[i] + "Town1", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town1Goods[i].GetPrice(), town1Goods[i].GetStock(), true);
-            town2Goods[i] = new Merchandise(goodsRespectively[i] + "Town2", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town2Goods[i].GetPrice(), town2Goods[i].GetStock(), true);
-            town3Goods[i] = new Merchandise(goodsRespectively[i] + "Town3", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town3Goods[i].GetPrice(), town3Goods[i].GetStock(), true);
-            town4Goods[i] = new Merchandise(goodsRespectively[i] + "Town4", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town4Goods[i].GetPrice(), town4Goods[i].GetStock(), true);
-            town5Goods[i] = new Merchandise(goodsRespectively[i] + "Town5", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town5Goods[i].GetPrice(), town5Goods[i].GetStock(), true);
-            town6Goods[i] = new Merchandise(goodsRespectively[i] + "Town6", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town6Goods[i].GetPrice(), town6Goods[i].GetStock(), true);
-            town7Goods[i] = new Merchandise(goodsRespectively[i] + "Town7", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town7Goods[i].GetPrice(), town7Goods[i].GetStock(), true);
-            town8Goods[i] = new Merchandise(goodsRespectively[i] + "Town8", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town8Goods[i].GetPrice(), town8Goods[i].GetStock(), true);
-            town9Goods[i] = new Merchandise(goodsRespectively[i] + "Town9", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town9Goods[i].GetPrice(), town9Goods[i].GetStock(), true);
-            town10Goods[i] = new Merchandise(goodsRespectively[i] + "Town10", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town10Goods[i].GetPrice(), town10Goods[i].GetStock(), true);
-            town11Goods[i] = new Merchandise(goodsRespectively[i] + "Town11", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, town11Goods[i].GetPrice(), town11Goods[i].GetStock(), true);
+            // 10 and 13 get the flag set to true, and all the others false.
+            town1Goods[i] = new Merchandise(goodsRespectively[i] + "Town1", (i == 9 || i == 10 || i == 13) ? true : false, town1Goods[i].GetPrice(), town1Goods[i].GetStock(), true);
+            town2Goods[i] = new Merchandise(goodsRespectively[i] + "Town2", (i == 9 || i == 10 || i == 13) ? true : false, town2Goods[i].GetPrice(), town2Goods[i].GetStock(), true);
+            town3Goods[i] = new Merchandise(goodsRespectively[i] + "Town3", (i == 9 || i == 10 || i == 13) ? true : false, town3Goods[i].GetPrice(), town3Goods[i].GetStock(), true);
+            town4Goods[i] = new Merchandise(goodsRespectively[i] + "Town4", (i == 9 || i == 10 || i == 13) ? true : false, town4Goods[i].GetPrice(), town4Goods[i].GetStock(), true);
+            town5Goods[i] = new Merchandise(goodsRespectively[i] + "Town5", (i == 9 || i == 10 || i == 13) ? true : false, town5Goods[i].GetPrice(), town5Goods[i].GetStock(), true);
+            town6Goods[i] = new Merchandise(goodsRespectively[i] + "Town6", (i == 9 || i == 10 || i == 13) ? true : false, town6Goods[i].GetPrice(), town6Goods[i].GetStock(), true);
+            town7Goods[i] = new Merchandise(goodsRespectively[i] + "Town7", (i == 9 || i == 10 || i == 13) ? true : false, town7Goods[i].GetPrice(), town7Goods[i].GetStock(), true);
+            town8Goods[i] = new Merchandise(goodsRespectively[i] + "Town8", (i == 9 || i == 10 || i == 13) ? true : false, town8Goods[i].GetPrice(), town8Goods[i].GetStock(), true);
+            town9Goods[i] = new Merchandise(goodsRespectively[i] + "Town9", (i == 9 || i == 10 || i == 13) ? true : false, town9Goods[i].GetPrice(), town9Goods[i].GetStock(), true);
+            town10Goods[i] = new Merchandise(goodsRespectively[i] + "Town10", (i == 9 || i == 10 || i == 13) ? true : false, town10Goods[i].GetPrice(), town10Goods[i].GetStock(), true);
+            town11Goods[i] = new Merchandise(goodsRespectively[i] + "Town11", (i == 9 || i == 10 || i == 13) ? true : false, town11Goods[i].GetPrice(), town11Goods[i].GetStock(), true);
         }
     }
 
@@ -289,8 +289,8 @@ public partial class GameManager : MonoBehaviour
         } while (_randomOrigin == actualTownToUser || _randomDestiny == actualTownToUser || _randomOrigin == _randomDestiny);
         
         // Random.Range with ints excludes the upper bound, so the multiplier runs from
-        // ACCIDENTS_NUMBER to 30, and the reward grows with the number of unlocked goods.
-        qt = new TransportQuest(_randomOrigin, goodsRespectivelyToUser[UnityEngine.Random.Range(0, unlockedMerchandises)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * ACCIDENTS_NUMBER * unlockedMerchandises);
+        // 10 to 30, and the reward grows with the number of unlocked goods.
+        qt = new TransportQuest(_randomOrigin, goodsRespectivelyToUser[UnityEngine.Random.Range(0, unlockedMerchandises)], UnityEngine.Random.Range(10, 31) * 10 * unlockedMerchandises);
 
         // Stores the index of the chosen package so later code can address it by slot instead of
         // by display name.
@@ -306,11 +306,11 @@ public partial class GameManager : MonoBehaviour
         // Derives the town number from the name's suffix: names longer than five characters
         // ("Town10", "Town11") use the last two digits, others the last one, so "Town7" gives
         // index 6 in townNames.
-        qs = new SearchingQuest(_randomDestiny, (actualTown.Length > 5) ? townNames[int.Parse(actualTown.Substring(actualTown.Length - 2)) - 1] : townNames[int.Parse(actualTown.Substring(actualTown.Length - 1)) - 1], lost[UnityEngine.Random.Range(0, lost.Length)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 20 * unlockedMerchandises, false);
+        qs = new SearchingQuest(_randomDestiny, (actualTown.Length > 5) ? townNames[int.Parse(actualTown.Substring(actualTown.Length - 2)) - 1] : townNames[int.Parse(actualTown.Substring(actualTown.Length - 1)) - 1], lost[UnityEngine.Random.Range(0, lost.Length)], UnityEngine.Random.Range(10, 31) * 20 * unlockedMerchandises, false);
         print("Actual: " + actualTown + "Actual to user: " + actualTownToUser + "Origin: " + qs.GetOriginTown() + "Target: " + qs.GetTargetTown());
         // The searching reward uses a factor of 20 and the defeat reward 35, so a roll of 12 with
         // 3 unlocked goods pays 720 and 1260.
-        qd = new DefeatQuest(actualTownToUser, banditNames[UnityEngine.Random.Range(0, banditNames.Length)], UnityEngine.Random.Range(ACCIDENTS_NUMBER, 31) * 35 * unlockedMerchandises, false);
+        qd = new DefeatQuest(actualTownToUser, banditNames[UnityEngine.Random.Range(0, banditNames.Length)], UnityEngine.Random.Range(10, 31) * 35 * unlockedMerchandises, false);
     }
 
     void Travelling()
@@ -334,11 +334,11 @@ public partial class GameManager : MonoBehaviour
             // bound; with a maximum of 6, short trips roll 0 to 3.
             accident = UnityEngine.Random.Range(0, (maxAccidentsChosenValue / 2) + 1);
         }
-        else if (Mathf.CeilToInt(travellingDistance) > 5 && Mathf.CeilToInt(travellingDistance) <= ACCIDENTS_NUMBER)
+        else if (Mathf.CeilToInt(travellingDistance) > 5 && Mathf.CeilToInt(travellingDistance) <= 10)
         {
             accident = UnityEngine.Random.Range(0, maxAccidentsChosenValue + 1);
         }
-        else if (Mathf.CeilToInt(travellingDistance) > ACCIDENTS_NUMBER)
+        else if (Mathf.CeilToInt(travellingDistance) > 10)
         {
             // Long trips always get at least half the maximum accidents.
             accident = UnityEngine.Random.Range(maxAccidentsChosenValue / 2, maxAccidentsChosenValue + 1);
@@ -651,7 +651,7 @@ public partial class GameManager : MonoBehaviour
     {
         // Slots at or past the scene's available-ware count show as unavailable rather than
         // locked.
-        for (int i = 0; i < ACCIDENTS_NUMBER; i++)
+        for (int i = 0; i < INCOME_MILESTONES.Length; i++)
         {
             if (i < AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
             {

@@ -40,9 +40,9 @@ public partial class GameManager : MonoBehaviour {
         
 		languageManager.ChangeLanguage (systemLanguage);
         
-		// There are TOWNS_NUMBER + 3 entries, which must match the fourteen names listed, or the
+		// There are WARES_FOREACH entries, which must match the fourteen names listed, or the
 		// array initializer fails to compile.
-		goodsRespectivelyToUser = new string[TOWNS_NUMBER + 3] {
+		goodsRespectivelyToUser = new string[WARES_FOREACH] {
 			STRING_GOODS_GRAIN, STRING_GOODS_COAL, STRING_GOODS_FRUITS, STRING_GOODS_FISHES, STRING_GOODS_SALT, 
 			STRING_GOODS_WINE, STRING_GOODS_SPICES, STRING_GOODS_MEDICINES, STRING_GOODS_IRON, STRING_GOODS_NARCOTICS, 
 			STRING_GOODS_POISON, STRING_GOODS_BRONZE, STRING_GOODS_RUBIES, STRING_GOODS_WEAPON

@@ -60,20 +60,20 @@ public partial class GameManager : MonoBehaviour
 		//Set goods in towns
 		for (int i = 0; i < goodsRespectively.Length; i++)
 		{
-			// Goods at index 9, 13 and ACCIDENTS_NUMBER get true as the second constructor
+			// Goods at index 9, 10 and 13 get true as the second constructor
 			// argument; the other goods get false. The same rule is repeated for all eleven towns,
 			// so changing it means changing every line.
-			town1Goods[i] = new Merchandise(goodsRespectively[i] + "Town1", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town1" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town1" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town2Goods[i] = new Merchandise(goodsRespectively[i] + "Town2", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town2" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town2" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town3Goods[i] = new Merchandise(goodsRespectively[i] + "Town3", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town3" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town3" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town4Goods[i] = new Merchandise(goodsRespectively[i] + "Town4", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town4" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town4" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town5Goods[i] = new Merchandise(goodsRespectively[i] + "Town5", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town5" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town5" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town6Goods[i] = new Merchandise(goodsRespectively[i] + "Town6", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town6" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town6" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town7Goods[i] = new Merchandise(goodsRespectively[i] + "Town7", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town7" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town7" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town8Goods[i] = new Merchandise(goodsRespectively[i] + "Town8", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town8" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town8" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town9Goods[i] = new Merchandise(goodsRespectively[i] + "Town9", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town9" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town9" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town10Goods[i] = new Merchandise(goodsRespectively[i] + "Town10", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town10" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town10" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
-			town11Goods[i] = new Merchandise(goodsRespectively[i] + "Town11", (i == 9 || i == ACCIDENTS_NUMBER || i == 13) ? true : false, PlayerPrefs.GetInt("Town11" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town11" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town1Goods[i] = new Merchandise(goodsRespectively[i] + "Town1", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town1" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town1" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town2Goods[i] = new Merchandise(goodsRespectively[i] + "Town2", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town2" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town2" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town3Goods[i] = new Merchandise(goodsRespectively[i] + "Town3", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town3" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town3" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town4Goods[i] = new Merchandise(goodsRespectively[i] + "Town4", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town4" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town4" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town5Goods[i] = new Merchandise(goodsRespectively[i] + "Town5", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town5" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town5" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town6Goods[i] = new Merchandise(goodsRespectively[i] + "Town6", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town6" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town6" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town7Goods[i] = new Merchandise(goodsRespectively[i] + "Town7", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town7" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town7" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town8Goods[i] = new Merchandise(goodsRespectively[i] + "Town8", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town8" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town8" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town9Goods[i] = new Merchandise(goodsRespectively[i] + "Town9", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town9" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town9" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town10Goods[i] = new Merchandise(goodsRespectively[i] + "Town10", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town10" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town10" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
+			town11Goods[i] = new Merchandise(goodsRespectively[i] + "Town11", (i == 9 || i == 10 || i == 13) ? true : false, PlayerPrefs.GetInt("Town11" + goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("Town11" + goodsRespectively[i] + "Stock" + SceneManager.GetActiveScene().buildIndex), false);
 
 			ownedGoods[i] = PlayerPrefs.GetInt("Owned" + goodsRespectively[i] + SceneManager.GetActiveScene().buildIndex);
 			purchasePrices[i] = PlayerPrefs.GetInt("PurchasePrice" + goodsRespectively[i] + SceneManager.GetActiveScene().buildIndex);
@@ -227,7 +227,7 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Each hired mercenary costs 5 points and smaller caravans cost more (caravan 1: −20, caravan
-	/// 5: 0). Example: cargo 50 with ACCIDENTS_NUMBER 10 gives 100 − 5 = 95; two mercs make it 85,
+	/// 5: 0). Example: cargo 50 gives 100 − 50 / 10 = 95; two mercs make it 85,
 	/// caravan 2 makes it 70, and a +10 item makes it 80. Items can only push the value up to the
 	/// 100 cap.
 	/// </summary>
@@ -237,10 +237,10 @@ public partial class GameManager : MonoBehaviour
 			chanceToFlee = 100f;
 		else
 		{
-			// Integer division: cargo / ACCIDENTS_NUMBER is truncated before it is subtracted.
+			// Integer division: cargo / 10 is truncated before it is subtracted.
 			// There is no lower clamp here, so enough cargo, mercenaries and a small caravan can
 			// push the chance below zero.
-			chanceToFlee = 100f - (cargo / ACCIDENTS_NUMBER);
+			chanceToFlee = 100f - (cargo / 10);
 			for (int i = 0; i < ownedMercenaries.Length; i++)
 			{
 				if (ownedMercenaries[i] != null)

@@ -650,15 +650,14 @@ public partial class GameManager : MonoBehaviour
         }
 
 
-        // Runs ACCIDENTS_NUMBER times and indexes merchandiseImages by i, so the scroll rect must
-        // hold at least ACCIDENTS_NUMBER + 4 children. Wares past this scene's
+        // Runs once per INCOME_MILESTONES entry and indexes merchandiseImages by i, so the scroll
+        // rect must hold at least that many children past the first 4. Wares past this scene's
         // AVAILABLE_WARES_FOREACH count are shown as unavailable whatever the profit.
-        for (int i = 0; i < ACCIDENTS_NUMBER; i++)
+        for (int i = 0; i < INCOME_MILESTONES.Length; i++)
         {
             if (i < AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
             {
-                // A ware unlocks once fictional profit reaches its entry in INCOME_MILESTONES, so
-                // that array must have at least ACCIDENTS_NUMBER entries.
+                // A ware unlocks once fictional profit reaches its entry in INCOME_MILESTONES.
                 if (stats.GetFictionalProfit() >= INCOME_MILESTONES[i])
                 {
                     SetMerchandiseUnlocked(merchandiseImages[i]);

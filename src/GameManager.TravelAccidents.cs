@@ -398,8 +398,8 @@ public partial class GameManager : MonoBehaviour {
 			//set flag to unlock another island easily
 			PlayerPrefs.SetString("UnlockedIsland" + (SceneManager.GetActiveScene ().buildIndex + 1), "true");
 		} else if (type == 1) {
-			// Gives 1..TOWNS_NUMBER-1 units of one random unlocked good.
-			int value = UnityEngine.Random.Range (1, TOWNS_NUMBER);
+			// Gives 1..10 units of one random unlocked good.
+			int value = UnityEngine.Random.Range (1, 11);
 
 			int random2 = UnityEngine.Random.Range (0, unlockedMerchandises);
 
@@ -708,13 +708,13 @@ public partial class GameManager : MonoBehaviour {
 
 			accident.FindChild ("Second").GetComponentInChildren<Text> ().text = STRING_TRAVEL_SAVAGES_WIN;
 
-			// Three rolls of 0..TOWNS_NUMBER-1 units each, every roll clipped to the space left,
+			// Three rolls of 0..10 units each, every roll clipped to the space left,
 			// so cargo never exceeds cargoLimit.
 			if (cargo < cargoLimit) {
 				int setSpace = cargoLimit - cargo;
 
 				for (int i = 0; i < 3; i++) {
-					int num = UnityEngine.Random.Range (0, TOWNS_NUMBER);
+					int num = UnityEngine.Random.Range (0, 11);
 					if (num > setSpace) {
 						// This reduces to num = setSpace.
 						num = num - (num - setSpace);

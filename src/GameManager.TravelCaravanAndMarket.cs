@@ -323,15 +323,14 @@ public partial class GameManager : MonoBehaviour {
 	}
 	// Buy from marketplace.
 	public void Buyx10 (int wareNumber) {
-		// ACCIDENTS_NUMBER sets the batch size here. The whole batch must fit gold, cargo and
-		// stock at once, or nothing is bought.
-		if (gold >= ACCIDENTS_NUMBER * actualTownGoods [wareNumber].GetPrice ()) {   	// User gold has to be higher than ten wares.
-			if (cargo + ACCIDENTS_NUMBER <= cargoLimit) {											// But cargo hass to be higher than wares bought.
-				if (actualTownGoods [wareNumber].GetStock () >= ACCIDENTS_NUMBER) {
-					cargo += ACCIDENTS_NUMBER;
-					gold -= ACCIDENTS_NUMBER * actualTownGoods [wareNumber].GetPrice ();
-					ownedGoods [wareNumber] += ACCIDENTS_NUMBER;
-					actualTownGoods [wareNumber].SetStock (actualTownGoods [wareNumber].GetStock () - ACCIDENTS_NUMBER);
+		// The whole batch of ten must fit gold, cargo and stock at once, or nothing is bought.
+		if (gold >= 10 * actualTownGoods [wareNumber].GetPrice ()) {   	// User gold has to be higher than ten wares.
+			if (cargo + 10 <= cargoLimit) {											// But cargo hass to be higher than wares bought.
+				if (actualTownGoods [wareNumber].GetStock () >= 10) {
+					cargo += 10;
+					gold -= 10 * actualTownGoods [wareNumber].GetPrice ();
+					ownedGoods [wareNumber] += 10;
+					actualTownGoods [wareNumber].SetStock (actualTownGoods [wareNumber].GetStock () - 10);
 					RefreshGold ();
 					RefreshCargo ();
 					RefreshOwned ();

@@ -118,9 +118,9 @@ public class GameMenu : MonoBehaviour
         PlayerPrefs.DeleteKey("QSPackage" + SceneManager.GetActiveScene().buildIndex);
         PlayerPrefs.DeleteKey("QSReward" + SceneManager.GetActiveScene().buildIndex);
 
-        // Assumes goodsRespectively has at least 14 entries and that there are exactly eleven
-        // towns; adding a good or a town means extending these loops, or its keys are left behind.
-        for (int i = 0; i < 14; i++)
+        // Assumes there are exactly eleven towns; adding a town means extending this loop, or its
+        // keys are left behind.
+        for (int i = 0; i < GameManager.goodsRespectively.Length; i++)
         {
             //Town1
             PlayerPrefs.DeleteKey("Town1" + GameManager.goodsRespectively[i] + "Price" + SceneManager.GetActiveScene().buildIndex);
