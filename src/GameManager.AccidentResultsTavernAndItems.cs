@@ -88,60 +88,60 @@ public partial class GameManager : MonoBehaviour
                                        names[UnityEngine.Random.Range(0,names.Length)], false);
         }
 
-        float partyAttackForCalculation = 0f;
-        float partyDefenseForCalculation = 0f;
-        float partyAttackForHPs = 0f;
-        float partyDefenseForHPs = 0f;
+        float enemyAttack = 0f;
+        float enemyDefense = 0f;
+        float ownAttack = 0f;
+        float ownDefense = 0f;
 
         for (int i=0;i<enemies.Length;i++)
         {
-            partyAttackForCalculation += enemies[i].GetAttack();
-            partyDefenseForCalculation += enemies[i].GetDefense();
+            enemyAttack += enemies[i].GetAttack();
+            enemyDefense += enemies[i].GetDefense();
         }
 
-        partyAttackForHPs = partyAttack;
-        partyDefenseForHPs = partyDefense;
+        ownAttack = partyAttack;
+        ownDefense = partyDefense;
 
         // Both sides' defense is halved before damage is computed, so each round's hit is attack
         // minus half the opposing defense.
-        partyDefenseForCalculation = partyDefenseForCalculation/2;
-        partyDefenseForHPs = partyDefenseForHPs/2;
+        enemyDefense = enemyDefense/2;
+        ownDefense = ownDefense/2;
 
-        float enemyHPCalc = 100f;
-        float guardHPCalc = 100f;
+        float ownHealth = 100f;
+        float enemyHealth = 100f;
 
-        // The outcome is settled in advance. Each round the party's damage lowers guardHPCalc and
-        // the enemies' damage lowers enemyHPCalc. Both happen in the same round, so a round that
+        // The outcome is settled in advance. Each round the party's damage lowers enemyHealth and
+        // the enemies' damage lowers ownHealth. Both happen in the same round, so a round that
         // drops both to zero still counts as a win.
-        while (guardHPCalc > 0f && enemyHPCalc > 0f)
+        while (enemyHealth > 0f && ownHealth > 0f)
         {
             // If neither side can do damage, the loop would never end. Breaking out leaves both
             // values above zero, which is recorded as a loss.
-            if ((partyAttackForHPs - partyDefenseForCalculation) <= 0 && (partyAttackForCalculation - partyDefenseForHPs) <= 0)
+            if ((ownAttack - enemyDefense) <= 0 && (enemyAttack - ownDefense) <= 0)
             {
                 break;
             }
 
-            guardHPCalc -= ((partyAttackForHPs - partyDefenseForCalculation) > 0 ? (partyAttackForHPs - partyDefenseForCalculation) : 0);
-            enemyHPCalc -= ((partyAttackForCalculation - partyDefenseForHPs) > 0 ? (partyAttackForCalculation - partyDefenseForHPs) : 0);
+            enemyHealth -= ((ownAttack - enemyDefense) > 0 ? (ownAttack - enemyDefense) : 0);
+            ownHealth -= ((enemyAttack - ownDefense) > 0 ? (enemyAttack - ownDefense) : 0);
 
         }
 
-        // tmp_winState keeps the result so SkipFightA5 can apply it without finishing the
+        // simulatedWin keeps the result so SkipFightA5 can apply it without finishing the
         // animation.
-        if (guardHPCalc <= 0)
+        if (enemyHealth <= 0)
         {   
-            tmp_winState = true;
+            simulatedWin = true;
         }
         else
         {
-            tmp_winState = false;
+            simulatedWin = false;
         }
 
         // The values are reset to 100 so the animated FightSteps starts from full health rather
         // than from the simulated end state.
-        enemyHPCalc = 100f;
-        guardHPCalc = 100f;
+        ownHealth = 100f;
+        enemyHealth = 100f;
 
         Transform accident05 = travelPanel.transform.FindChild("Accident05");
 
@@ -157,7 +157,7 @@ public partial class GameManager : MonoBehaviour
             accident05.FindChild("Second").FindChild("MustFight").gameObject.SetActive(false);
         }
 
-        StartCoroutine(FightSteps(partyAttackForHPs, partyDefenseForHPs, enemyHPCalc, partyAttackForCalculation, partyDefenseForCalculation, guardHPCalc, 5));
+        StartCoroutine(FightSteps(ownAttack, ownDefense, ownHealth, enemyAttack, enemyDefense, enemyHealth, 5));
     }
 
     public void SkipFightA5()
@@ -167,7 +167,7 @@ public partial class GameManager : MonoBehaviour
         StopAllCoroutines();
         showAchNotification = false;
 
-        FightResultA5(tmp_winState);
+        FightResultA5(simulatedWin);
     }
 
     public void FightResultA5(bool win)
@@ -415,23 +415,21 @@ public partial class GameManager : MonoBehaviour
     {
         tavernPanel.transform.FindChild("Innkeeper").gameObject.SetActive(true);
 
-        Transform qt = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Transport");
-        Transform qs = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Search");
-        Transform qd = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Defeat");
+        Transform transportOffer = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Transport");
+        Transform searchOffer = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Search");
+        Transform defeatOffer = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Defeat");
 
-        // The local Transforms shadow the quest fields, so this.qt, this.qs and this.qd refer to
-        // the quests themselves.
-        qt.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_NAME, this.qt.GetTargetTown());
-        qt.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_TARGET, this.qt.GetPackage(), this.qt.GetTargetTown());
-        qt.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, this.qt.GetReward());
+        transportOffer.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_NAME, qt.GetTargetTown());
+        transportOffer.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_TARGET, qt.GetPackage(), qt.GetTargetTown());
+        transportOffer.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, qt.GetReward());
 
-        qs.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_NAME, this.qs.GetPackage());
-        qs.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_TARGET, this.qs.GetPackage());
-        qs.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, this.qs.GetReward());
+        searchOffer.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_NAME, qs.GetPackage());
+        searchOffer.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_TARGET, qs.GetPackage());
+        searchOffer.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, qs.GetReward());
 
-        qd.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_NAME, this.qd.GetBanditName());
-        qd.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_TARGET, this.qd.GetBanditName());
-        qd.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, this.qd.GetReward());
+        defeatOffer.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_NAME, qd.GetBanditName());
+        defeatOffer.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_TARGET, qd.GetBanditName());
+        defeatOffer.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, qd.GetReward());
     }
 
     public void CloseInnkeeperTalk()

@@ -429,7 +429,7 @@ public partial class GameManager : MonoBehaviour
             return this.modifier;
         }
 
-        public ToModify WhatToNodify()
+        public ToModify WhatToModify()
         {
             return this.toModify;
         }

@@ -134,77 +134,77 @@ public partial class GameManager : MonoBehaviour
 
     void RefreshActiveQuests()
     {
-        Transform QA = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Transport");
-        Transform QB = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Search");
-        Transform QC = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Defeat");
+        Transform transportRow = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Transport");
+        Transform searchRow = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Search");
+        Transform defeatRow = tavernPanel.transform.FindChild("ActiveQuest").FindChild("ScrollView").FindChild("Defeat");
 
         // Each quest row is shown only while its quest is active and is hidden otherwise.
         if (activeTransportQuest != null)
         {
-            if (!QA.gameObject.activeSelf)
+            if (!transportRow.gameObject.activeSelf)
             {
-                QA.gameObject.SetActive(true);
+                transportRow.gameObject.SetActive(true);
             }
 
-            QA.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_NAME, activeTransportQuest.GetTargetTown());
-            QA.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_TARGET_SHORT, goodsRespectivelyToUser[activeTransportQuest.GetPackageNumber()], activeTransportQuest.GetTargetTown());
-            QA.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeTransportQuest.GetReward());
+            transportRow.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_NAME, activeTransportQuest.GetTargetTown());
+            transportRow.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QT_TARGET_SHORT, goodsRespectivelyToUser[activeTransportQuest.GetPackageNumber()], activeTransportQuest.GetTargetTown());
+            transportRow.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeTransportQuest.GetReward());
         }
         else
         {
-            QA.gameObject.SetActive(false);
+            transportRow.gameObject.SetActive(false);
         }
 
         if (activeSearchingQuest != null)
         {
-            if (!QB.gameObject.activeSelf)
+            if (!searchRow.gameObject.activeSelf)
             {
-                QB.gameObject.SetActive(true);
+                searchRow.gameObject.SetActive(true);
             }
 
-            QB.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_NAME, activeSearchingQuest.GetPackage());
+            searchRow.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_NAME, activeSearchingQuest.GetPackage());
 
             // Once the item is found, the target text switches to returning it to the origin town.
             if (!activeSearchingQuest.GetFound())
             {
-                QB.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_TARGET, activeSearchingQuest.GetPackage());
+                searchRow.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QS_TARGET, activeSearchingQuest.GetPackage());
             }
             else
             {
-                QB.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_MILESTONE, activeSearchingQuest.GetPackage(), activeSearchingQuest.GetOriginTown());
+                searchRow.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_MILESTONE, activeSearchingQuest.GetPackage(), activeSearchingQuest.GetOriginTown());
             }
             
-            QB.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeSearchingQuest.GetReward());
+            searchRow.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeSearchingQuest.GetReward());
         }
         else
         {
-            QB.gameObject.SetActive(false);
+            searchRow.gameObject.SetActive(false);
         }
 
         if (activeDefeatQuest != null)
         {
-            if (!QC.gameObject.activeSelf)
+            if (!defeatRow.gameObject.activeSelf)
             {
-                QC.gameObject.SetActive(true);
+                defeatRow.gameObject.SetActive(true);
             }
 
-            QC.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_NAME, activeDefeatQuest.GetBanditName());
+            defeatRow.FindChild("Name").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_NAME, activeDefeatQuest.GetBanditName());
 
             // After the bandit is defeated, the target switches to going back to the origin town.
             if (!activeDefeatQuest.GetDefeated())
             {
-                QC.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_TARGET, activeDefeatQuest.GetBanditName());
+                defeatRow.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_TARGET, activeDefeatQuest.GetBanditName());
             }
             else
             {
-                QC.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_MILESTONE, activeDefeatQuest.GetOriginTown());
+                defeatRow.FindChild("Target").GetComponent<Text>().text = string.Format(STRING_QUEST_QD_MILESTONE, activeDefeatQuest.GetOriginTown());
             }
 
-            QC.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeDefeatQuest.GetReward());
+            defeatRow.FindChild("Reward").GetComponent<Text>().text = string.Format(STRING_QUEST_QTQS_REWARD, activeDefeatQuest.GetReward());
         }
         else
         {
-            QC.gameObject.SetActive(false);
+            defeatRow.gameObject.SetActive(false);
         }
 
     }
@@ -218,9 +218,9 @@ public partial class GameManager : MonoBehaviour
         transportButton.GetComponentInChildren<Text>().text = EDITOR_QUEST_ACCEPT;
         transportButton.interactable = true;
 
-        Button tobackButton = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Search").FindChild("Button").GetComponent<Button>();
-        tobackButton.GetComponentInChildren<Text>().text = EDITOR_QUEST_ACCEPT;
-        tobackButton.interactable = true;
+        Button searchButton = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Search").FindChild("Button").GetComponent<Button>();
+        searchButton.GetComponentInChildren<Text>().text = EDITOR_QUEST_ACCEPT;
+        searchButton.interactable = true;
 
         Button defeatButton = tavernPanel.transform.FindChild("Innkeeper").FindChild("ScrollPanel").FindChild("ScrollView").FindChild("Defeat").FindChild("Button").GetComponent<Button>();
         defeatButton.GetComponentInChildren<Text>().text = EDITOR_QUEST_ACCEPT;

@@ -163,7 +163,7 @@ public partial class GameManager : MonoBehaviour
 		float itemsModifier = 0f;
 		for (int i = 0; i < ownedItems.Length; i++)
 		{
-			if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.CaravanSpeed)
+			if (ownedItems[i] != null && ownedItems[i].WhatToModify() == Item.ToModify.CaravanSpeed)
 				itemsModifier += ownedItems[i].GetModifier();
 		}
 		string stringToShow = string.Empty;
@@ -205,9 +205,9 @@ public partial class GameManager : MonoBehaviour
 
 		for (int i = 0; i < ownedItems.Length; i++)
 		{
-			if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.PartyAttack)
+			if (ownedItems[i] != null && ownedItems[i].WhatToModify() == Item.ToModify.PartyAttack)
 				itemsAttack += ownedItems[i].GetModifier();
-			if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.PartyDefense)
+			if (ownedItems[i] != null && ownedItems[i].WhatToModify() == Item.ToModify.PartyDefense)
 				itemsDefense += ownedItems[i].GetModifier();
 		}
 		for (int i = 0; i < ownedMercenaries.Length; i++)
@@ -257,7 +257,7 @@ public partial class GameManager : MonoBehaviour
 			float itemsModifier = 0f;
 			for (int i = 0; i < ownedItems.Length; i++)
 			{
-				if (ownedItems[i] != null && ownedItems[i].WhatToNodify() == Item.ToModify.ChanceToFlee)
+				if (ownedItems[i] != null && ownedItems[i].WhatToModify() == Item.ToModify.ChanceToFlee)
 					itemsModifier += ownedItems[i].GetModifier();
 			}
 			chanceToFlee += itemsModifier;
@@ -407,9 +407,9 @@ public partial class GameManager : MonoBehaviour
 					// All three stats are multiplied by 1.5 and the wage is carried over
 					// unchanged. Because the new instance is marked premium, it is skipped on
 					// later refreshes and never boosted twice.
-					Mercenary natural = new Mercenary(ownedMercenaries[i].GetAttack() * 1.5f, ownedMercenaries[i].GetDefense() * 1.5f, ownedMercenaries[i].GetTravelling() * 1.5f, ownedMercenaries[i].GetName(), true);
+					Mercenary premium = new Mercenary(ownedMercenaries[i].GetAttack() * 1.5f, ownedMercenaries[i].GetDefense() * 1.5f, ownedMercenaries[i].GetTravelling() * 1.5f, ownedMercenaries[i].GetName(), true);
 					float wage = ownedMercenaries[i].GetWage();
-					ownedMercenaries[i] = natural;
+					ownedMercenaries[i] = premium;
 					ownedMercenaries[i].SetWage(wage);
 				}
 			}

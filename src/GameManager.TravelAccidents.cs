@@ -78,11 +78,11 @@ public partial class GameManager : MonoBehaviour {
 						}
 						percent *= 100f;
 						percent = (int)percent;
-						Text enemiesNBQ = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
+						Text enemiesQuestion = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
 						if (foundQuestEnemy && activeDefeatQuest != null) {
-							enemiesNBQ.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
+							enemiesQuestion.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
 						} else {
-							enemiesNBQ.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
+							enemiesQuestion.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
 						}
 
 						Time.timeScale = 1;
@@ -145,11 +145,11 @@ public partial class GameManager : MonoBehaviour {
 							}
 							percent *= 100f;
 							percent = (int)percent;
-							Text enemiesNBQ = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
+							Text enemiesQuestion = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
 							if (foundQuestEnemy && activeDefeatQuest != null) {
-								enemiesNBQ.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
+								enemiesQuestion.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
 							} else {
-								enemiesNBQ.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
+								enemiesQuestion.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
 							}
 
 							Time.timeScale = 1;
@@ -189,8 +189,8 @@ public partial class GameManager : MonoBehaviour {
 							}
 							percent *= 100f;
 							percent = (int)percent;
-							Text enemiesNBQ = travelPanel.transform.FindChild ("Accident05").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
-							enemiesNBQ.text = String.Format (STRING_TRAVEL_ORDERTROOPS, enemies.Length, percent);
+							Text enemiesQuestion = travelPanel.transform.FindChild ("Accident05").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
+							enemiesQuestion.text = String.Format (STRING_TRAVEL_ORDERTROOPS, enemies.Length, percent);
 
 							Time.timeScale = 1;
 						}
@@ -251,11 +251,11 @@ public partial class GameManager : MonoBehaviour {
 						}
 						percent *= 100f;
 						percent = (int)percent;
-						Text enemiesNBQ = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
+						Text enemiesQuestion = travelPanel.transform.FindChild ("Accident03").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
 						if (foundQuestEnemy && activeDefeatQuest != null) {
-							enemiesNBQ.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
+							enemiesQuestion.text = String.Format (STRING_TRAVEL_QUESTENEMY, activeDefeatQuest.GetBanditName (), enemies.Length, percent);
 						} else {
-							enemiesNBQ.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
+							enemiesQuestion.text = String.Format (STRING_TRAVEL_SAVAGES, enemies.Length, percent);
 						}
 
 						Time.timeScale = 1;
@@ -293,8 +293,8 @@ public partial class GameManager : MonoBehaviour {
 						}
 						percent *= 100f;
 						percent = (int)percent;
-						Text enemiesNBQ = travelPanel.transform.FindChild ("Accident05").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
-						enemiesNBQ.text = String.Format (STRING_TRAVEL_ORDERTROOPS, enemies.Length, percent);
+						Text enemiesQuestion = travelPanel.transform.FindChild ("Accident05").FindChild ("First").FindChild ("Q").GetComponent<Text> ();
+						enemiesQuestion.text = String.Format (STRING_TRAVEL_ORDERTROOPS, enemies.Length, percent);
 
 						Time.timeScale = 1;
 					}
@@ -363,24 +363,24 @@ public partial class GameManager : MonoBehaviour {
 				}
 			}
 
-			int random2 = UnityEngine.Random.Range (0, itemNames.Length);
+			int itemIndex = UnityEngine.Random.Range (0, itemNames.Length);
 
-			Item items = new Item(itemNames[random2], 
+			Item item = new Item(itemNames[itemIndex], 
 				whatToModifyLocalized, 
-				itemsImageFileNames[random2]);
+				itemsImageFileNames[itemIndex]);
 
 			if (ownedItemsSpace) {
 
 				for (int i = 0; i < ownedItems.Length; i++) {
 					if (ownedItems [i] == null) {
-						ownedItems [i] = items;
+						ownedItems [i] = item;
 						break;
 					}
 				}
 
 				accident.FindChild ("First").gameObject.SetActive (false);
 				accident.FindChild ("Second").gameObject.SetActive (true);
-				accident.FindChild ("Second").GetComponentInChildren<Text> ().text = String.Format(STRING_TRAVEL_ITEM_FOUND, items.GetName(), items.GetToModifyLocalized(), items.GetModifier());
+				accident.FindChild ("Second").GetComponentInChildren<Text> ().text = String.Format(STRING_TRAVEL_ITEM_FOUND, item.GetName(), item.GetToModifyLocalized(), item.GetModifier());
 				RefreshOwnedItems ();
 			} else {
 				accident.FindChild ("First").gameObject.SetActive (false);
@@ -401,7 +401,7 @@ public partial class GameManager : MonoBehaviour {
 			// Gives 1..10 units of one random unlocked good.
 			int value = UnityEngine.Random.Range (1, 11);
 
-			int random2 = UnityEngine.Random.Range (0, unlockedMerchandises);
+			int wareIndex = UnityEngine.Random.Range (0, unlockedMerchandises);
 
 			// The amount is clipped to the free space. Example: cargo 48, limit 50, found 5 -> 5 -
 			// (53 - 50) = 2. With a full hold it becomes 0 or less, and the full-cargo message is
@@ -414,8 +414,8 @@ public partial class GameManager : MonoBehaviour {
 			accident.FindChild ("Second").gameObject.SetActive (true);
 
 			if (value > 0) {
-				accident.FindChild ("Second").GetComponentInChildren<Text> ().text = String.Format(STRING_TRAVEL_GOODS_FOUND, value, goodsRespectivelyToUser[random2]);
-				ownedGoods [random2] += value;
+				accident.FindChild ("Second").GetComponentInChildren<Text> ().text = String.Format(STRING_TRAVEL_GOODS_FOUND, value, goodsRespectivelyToUser[wareIndex]);
+				ownedGoods [wareIndex] += value;
 				cargo += value;
 				RefreshCargo ();
 				RefreshOwned ();
@@ -611,9 +611,9 @@ public partial class GameManager : MonoBehaviour {
 		}
 
 		if (enemyHealth <= 0) {
-			tmp_winState = true;
+			simulatedWin = true;
 		} else {
-			tmp_winState = false;
+			simulatedWin = false;
 		}
 
 		// Health is reset so the animated fight starts from full.
@@ -638,7 +638,7 @@ public partial class GameManager : MonoBehaviour {
 		// This stops the running FightSteps chain so no later step reports a second result.
 		StopAllCoroutines ();
 		showAchNotification = false;
-		FightResultA3 (tmp_winState);
+		FightResultA3 (simulatedWin);
 	}
 
 	/// <summary>

@@ -113,9 +113,9 @@ public partial class GameManager : MonoBehaviour {
 			caravanPanel.transform.FindChild ("ChangeCaravanPanel").gameObject.SetActive (false);
 			// The last character of the type name picks the panel, and CARAVAN_PRICES counts from
 			// caravan2: "caravan3" gives panel "BuyCaravanPanel3" and price index 1.
-			GameObject QuestionPanel = caravanPanel.transform.FindChild ("BuyCaravanPanel" + newType.Substring (newType.Length - 1, 1)).gameObject;
-			QuestionPanel.transform.FindChild ("Q").gameObject.GetComponent<Text> ().text = String.Format (STRING_CARAVAN_BUYQUESTION, name, CARAVAN_PRICES [Convert.ToInt16 (newType.Substring (newType.Length - 1, 1)) - 2]);
-			QuestionPanel.SetActive (true);
+			GameObject questionPanel = caravanPanel.transform.FindChild ("BuyCaravanPanel" + newType.Substring (newType.Length - 1, 1)).gameObject;
+			questionPanel.transform.FindChild ("Q").gameObject.GetComponent<Text> ().text = String.Format (STRING_CARAVAN_BUYQUESTION, name, CARAVAN_PRICES [Convert.ToInt16 (newType.Substring (newType.Length - 1, 1)) - 2]);
+			questionPanel.SetActive (true);
 		}
 		Sprite newCaravanSprite = Resources.Load (newType, typeof(Sprite)) as Sprite;
 		// The shown sprite is remembered so RejectCaravanBuy can restore it and read its name

@@ -282,7 +282,7 @@ public partial class GameManager : MonoBehaviour
     private DateTime    santaBonusEnd;
     private DateTime    santaBonusAvailableTime;
     private double      priceMultiplier;
-    private bool        tmp_winState;
+    private bool        simulatedWin;
 
     /// <summary>
     /// Goods lists for each town, one field per town. actualTownGoods refers to the list of the

@@ -87,28 +87,28 @@ public class Stats : MonoBehaviour {
     /// levels 1, 2 and 3. calledOnStart stops all notifications so loading a saved value stays
     /// silent. The panel is still refreshed either way.
     /// </summary>
-    public void SetOverallProfit(int _noi, bool calledOnStart)
+    public void SetOverallProfit(int newOverallProfit, bool calledOnStart)
     {
-        if (overallProfit < 10000 && _noi >= 10000 && !calledOnStart)
+        if (overallProfit < 10000 && newOverallProfit >= 10000 && !calledOnStart)
         {
             gm.CallShowNotification(gm.STRING_STATS_INCOMELVL1);
         }
-        if (overallProfit < 100000 && _noi >= 100000 && !calledOnStart)
+        if (overallProfit < 100000 && newOverallProfit >= 100000 && !calledOnStart)
         {
             gm.CallShowNotification(gm.STRING_STATS_INCOMELVL2);
         }
-        if (overallProfit < 1000000 && _noi >= 1000000 && !calledOnStart)
+        if (overallProfit < 1000000 && newOverallProfit >= 1000000 && !calledOnStart)
         {
             gm.CallShowNotification(gm.STRING_STATS_INCOMELVL3);
         }
         // The fourth income milestone jumps from one million to one hundred million, matching the
         // last band in RefreshProfitAchievement.
-        if (overallProfit < 100000000 && _noi >= 100000000 && !calledOnStart)
+        if (overallProfit < 100000000 && newOverallProfit >= 100000000 && !calledOnStart)
         {
             gm.CallShowNotification(gm.STRING_STATS_INCOMELVL4);
         }
         // This must come after the checks above, because they read the previous value.
-        overallProfit = _noi;
+        overallProfit = newOverallProfit;
         RefreshProfitAchievement();
         RefreshIncomeText(overallProfit);
     }
