@@ -251,9 +251,7 @@ public partial class GameManager : MonoBehaviour {
         textActualTown.fontSize = 16;
         textActualTown.color = Color.black;
 
-        Sprite activeTown = Resources.Load("activeTown", typeof(Sprite)) as Sprite;
-        var imageActualTown = actualTownTransform.gameObject.GetComponent<Image>();
-        imageActualTown.sprite = activeTown;
+        actualTownTransform.gameObject.GetComponent<Image>().sprite = Resources.Load("activeTown", typeof(Sprite)) as Sprite;
 
         for(int i = 0; i < accidentFlags.Length; i++) {
             accidentFlags[i] = false;
@@ -429,9 +427,6 @@ public partial class GameManager : MonoBehaviour {
         // Cancelling first keeps only one reminder pending. Each start pushes it 24 hours past the
         // latest launch.
         NotificationManager.CancelAll();
-        string title = STRING_NOTIF_TITLE;
-        string body = STRING_NOTIF_BODY;
-		TimeSpan diff = TimeSpan.FromHours(24);
-        NotificationManager.SendWithAppIcon(diff, title, body, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+        NotificationManager.SendWithAppIcon(TimeSpan.FromHours(24), STRING_NOTIF_TITLE, STRING_NOTIF_BODY, new Color(0, 0.6f, 1), NotificationIcon.Bell);
     }
 }

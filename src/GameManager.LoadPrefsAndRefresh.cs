@@ -15,8 +15,7 @@ public partial class GameManager : MonoBehaviour
 		// The saved town key doubles as the child name under Map. If no child has that name,
 		// FindChild returns null.
 		actualTownTransform = mapPanel.transform.FindChild("Map").transform.FindChild(PlayerPrefs.GetString("ActualTown" + SceneManager.GetActiveScene().buildIndex));
-		Sprite actualCaravanSprite = Resources.Load(PlayerPrefs.GetString("CaravanSpriteName" + SceneManager.GetActiveScene().buildIndex), typeof(Sprite)) as Sprite;
-		actualCaravanImage.GetComponent<Image>().sprite = actualCaravanSprite;
+		actualCaravanImage.sprite = Resources.Load(PlayerPrefs.GetString("CaravanSpriteName" + SceneManager.GetActiveScene().buildIndex), typeof(Sprite)) as Sprite;
 		crewLimit = PlayerPrefs.GetInt("CrewLimit" + SceneManager.GetActiveScene().buildIndex);
 		travelSpeed = PlayerPrefs.GetFloat("TravelSpeed" + SceneManager.GetActiveScene().buildIndex);
 		// Each level restores its own date; a save made before the date had the scene index keeps
@@ -166,8 +165,6 @@ public partial class GameManager : MonoBehaviour
 			if (ownedItems[i] != null && ownedItems[i].WhatToModify() == Item.ToModify.CaravanSpeed)
 				itemsModifier += ownedItems[i].GetModifier();
 		}
-		string stringToShow = string.Empty;
-
 		// An unrecognized season string leaves travelSpeed at its previous value before the
 		// booster is applied, so the booster is then applied on top of that stale value.
 		switch (season)
@@ -187,9 +184,8 @@ public partial class GameManager : MonoBehaviour
 		}
 		if (PlayerPrefs.HasKey("ProductBoughtCaravanSpeedBooster"))
 			travelSpeed += travelSpeed * 0.5f;
-		stringToShow = string.Empty + travelSpeed;
 
-		stats.RefreshCaravanSpeedText(stringToShow);
+		stats.RefreshCaravanSpeedText(string.Empty + travelSpeed);
 	}
 	
 	/// <summary>

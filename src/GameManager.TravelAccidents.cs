@@ -746,10 +746,10 @@ public partial class GameManager : MonoBehaviour {
 
 			// The loss rate is unlockedMerchandises/3 percent. Example: 3 goods and 1000 gold ->
 			// 1% -> 10 gold lost, rounded up.
-			float tmp = ((float) unlockedMerchandises) / ((float) 3);
-			tmp = tmp / 100f; 
+			float lossRate = unlockedMerchandises / 3f;
+			lossRate = lossRate / 100f; 
 
-			gold -= Mathf.CeilToInt(gold * tmp);
+			gold -= Mathf.CeilToInt(gold * lossRate);
 
 			int lost = 0;
 
@@ -793,10 +793,10 @@ public partial class GameManager : MonoBehaviour {
 		} else {
 			accident.FindChild ("Second").GetComponentInChildren<Text> ().text = STRING_TRAVEL_SAVAGES_SURRENDER;
 
-			float tmp = ((float) unlockedMerchandises) / ((float) 3);
-			tmp = tmp / 100f; 
+			float lossRate = unlockedMerchandises / 3f;
+			lossRate = lossRate / 100f; 
 
-			gold -= Mathf.CeilToInt(gold * tmp);
+			gold -= Mathf.CeilToInt(gold * lossRate);
 		}
 
 		int lost = 0; 

@@ -53,14 +53,12 @@ public partial class GameManager : MonoBehaviour {
 			for (int w = 0; w < townNames.Length; w++) {
 				if (actualTown == townsGameObjects [w].name) {
 					Text eachButtonText = townsGameObjects [w].GetComponentInChildren<Text> ();
-					Sprite eachButtonSprite = Resources.Load ("activeTown", typeof(Sprite)) as Sprite;
-					townsGameObjects [w].GetComponent<Image> ().sprite = eachButtonSprite;
+					townsGameObjects [w].GetComponent<Image> ().sprite = Resources.Load ("activeTown", typeof(Sprite)) as Sprite;
 					eachButtonText.fontSize = 16;
 					eachButtonText.color = Color.black;
 				} else {
 					Text eachButtonText = townsGameObjects [w].GetComponentInChildren<Text> ();
-					Sprite eachButtonSprite = Resources.Load ("town", typeof(Sprite)) as Sprite;
-					townsGameObjects [w].GetComponent<Image> ().sprite = eachButtonSprite;
+					townsGameObjects [w].GetComponent<Image> ().sprite = Resources.Load ("town", typeof(Sprite)) as Sprite;
 					eachButtonText.fontSize = 14;
 					eachButtonText.color = pGrey;
 				}
@@ -117,11 +115,10 @@ public partial class GameManager : MonoBehaviour {
 			questionPanel.transform.FindChild ("Q").gameObject.GetComponent<Text> ().text = String.Format (STRING_CARAVAN_BUYQUESTION, name, CARAVAN_PRICES [Convert.ToInt16 (newType.Substring (newType.Length - 1, 1)) - 2]);
 			questionPanel.SetActive (true);
 		}
-		Sprite newCaravanSprite = Resources.Load (newType, typeof(Sprite)) as Sprite;
 		// The shown sprite is remembered so RejectCaravanBuy can restore it and read its name
 		// back.
-		oldSprite = actualCaravanImage.GetComponent<Image> ().sprite;
-		actualCaravanImage.GetComponent<Image> ().sprite = newCaravanSprite;
+		oldSprite = actualCaravanImage.sprite;
+		actualCaravanImage.sprite = Resources.Load (newType, typeof(Sprite)) as Sprite;
 		GameObject caravanInfo = caravanPanel.transform.FindChild ("CaravanTypePanel").transform.FindChild ("CaravanInfo").gameObject;
 		caravanInfo.transform.FindChild ("CrewLimit").GetComponent<Text> ().text = description;
 		caravanInfo.transform.FindChild ("CargoLimit").GetComponent<Text> ().text = string.Empty + caravanCargoLimit;
@@ -187,7 +184,7 @@ public partial class GameManager : MonoBehaviour {
 	public void RejectCaravanBuy (int qPanelNumber) {
 		caravanPanel.transform.FindChild ("BuyCaravanPanel" + qPanelNumber).gameObject.SetActive (false);
 		caravanPanel.transform.FindChild ("ChangeCaravanPanel").gameObject.SetActive (true);
-		actualCaravanImage.GetComponent<Image> ().sprite = oldSprite;
+		actualCaravanImage.sprite = oldSprite;
 
 		GameObject caravanInfo = caravanPanel.transform.FindChild ("CaravanTypePanel").transform.FindChild ("CaravanInfo").gameObject;
 		string description = string.Empty;
